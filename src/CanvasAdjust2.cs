@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CanvasAdjust2 : MonoBehaviour {
+
+	private Canvas m_camvas;
+	private Transform m_Scaler;
+	void Start () {
+		m_camvas = GetComponent<Canvas>();
+		m_camvas.renderMode = RenderMode.ScreenSpaceCamera ;
+		m_camvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		try {
+			m_Scaler = transform.FindChild ("Scaler");
+		} catch {
+				
+		}
+		if (m_Scaler != null) {
+			RectTransform m_rect = m_Scaler.GetComponent<RectTransform> ();
+			// Width stays 1536; height is 2730 × the same aspect factor, so a 9:16 screen gives
+			// 2730.
+			m_rect.sizeDelta = new Vector2 (1536, Screen.height * 1f / Screen.width / 1920f * 1080*2730);
+		}
+	}
+}

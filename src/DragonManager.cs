@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class DragonManager : MonoBehaviour
+{
+    SkeletonAnimation m_Aniamtion;
+    Transform m_transform;
+
+    /// <summary>
+    /// Each call uses a new track number, so the newest animation is always on the highest track.
+    /// </summary>
+    int AnimIndex = 0;
+    public GameObject DragonEggBreakEffect;
+
+    void Start()
+    {
+        m_transform = transform;
+        m_Aniamtion = m_transform.GetComponent<SkeletonAnimation>();
+        m_Aniamtion.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
+    }
+
+    void state_End(Spine.AnimationState state, int trackIndex)
+    {
+        // When the burst clip ends the dragon flies in a loop, drawn above the board.
+        if (state.GetCurrent(trackIndex).ToString() == "baoza_2")
+        {
+            state.SetAnimation(AnimIndex++, "LD_fei", true);
+            m_transform.GetComponent<MeshRenderer>().sortingOrder = 150;
+        }
+    }
+
+    public void ShowDragon()
+    {
+        m_Aniamtion.state.SetAnimation(AnimIndex++, "LD_XH", true);
+    }
+
+    public void DragonCollect()
+    {
+        m_Aniamtion.state.SetAnimation(AnimIndex++, "baoza_2", false);
+    }
+
+    public void EggBreak(Vector3 m_pos)
+    {
+        Instantiate(DragonEggBreakEffect, m_pos, Quaternion.identity);
+    }
+}
