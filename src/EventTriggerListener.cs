@@ -16,6 +16,8 @@ public class EventTriggerListener : EventTrigger
 	public VoidDelegate onSelect;
 	public VoidDelegate onUpdateSelect;
 	public VoidDelegate2 onClick2;
+	public VoidDelegate2 dragStart;
+	public VoidDelegate2 dragEnd;
 
 	static public EventTriggerListener Get (GameObject go)
 	{
@@ -53,6 +55,16 @@ public class EventTriggerListener : EventTrigger
 	}
 
 
+
+	public override void OnBeginDrag (PointerEventData eventData)
+	{
+		if (dragStart != null) dragStart(gameObject,eventData);
+	}
+
+	public override void OnEndDrag (PointerEventData eventData)
+	{
+		if (dragEnd != null) dragEnd(gameObject,eventData);
+	}
 
 	public override void OnSelect (BaseEventData eventData)
 	{

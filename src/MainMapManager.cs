@@ -139,6 +139,10 @@ public class MainMapManager : MonoBehaviour
         }
         Glb<Aux_UnityAndroid>.Inst.hideAdNative();
         UIMovement.GetInstance();
+        for (int i = 0; i < _mapStyles.Length; i++)
+        {
+            _fadeList.Add(new MapStyle_Fade(_mapStyles[i]._bg, _mapStyles[i]._curtain, _mapStyles[i]._from, _mapStyles[i]._to));
+        }
 
         M_GameData.CheckPreitem();
 

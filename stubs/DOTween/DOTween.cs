@@ -1,6 +1,7 @@
 // Stand-in for DOTween 1.1.x (DOTween, DOTween43, DOTween46): tweens run on Engine's frames from
 // the start value to the end value over the duration, after SetDelay, through the ease; From()
-// swaps the ends, OnComplete fires once at the end, DOKill stops a target's tweens.
+// swaps the ends, OnComplete fires once at the end, DOKill stops a target's tweens. The game only
+// imports the namespaces below; a namespace needs a type to exist in an assembly.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,11 +13,11 @@ namespace DG.Tweening.Core
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 }
-namespace DG.Tweening.Core.Easing { }
-namespace DG.Tweening.Plugins { }
-namespace DG.Tweening.Plugins.Core { }
-namespace DG.Tweening.Plugins.Core.PathCore { }
-namespace DG.Tweening.Plugins.Options { }
+namespace DG.Tweening.Core.Easing { public static class Namespace { } }
+namespace DG.Tweening.Plugins { public static class Namespace { } }
+namespace DG.Tweening.Plugins.Core { public static class Namespace { } }
+namespace DG.Tweening.Plugins.Core.PathCore { public static class Namespace { } }
+namespace DG.Tweening.Plugins.Options { public static class Namespace { } }
 
 namespace DG.Tweening
 {

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Spine.Unity { }
+namespace Spine.Unity { public static class Namespace { } }
 
 public class SkeletonDataAsset : UnityEngine.Object
 {

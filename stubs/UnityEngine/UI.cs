@@ -3,7 +3,7 @@
 // EventTrigger's handlers are public virtuals the host calls as the EventSystem would.
 using System;
 
-namespace UnityEngine.Sprites { }
+namespace UnityEngine.Sprites { public static class Namespace { } }
 
 namespace UnityEngine.UI
 {

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitLevelManager : MonoBehaviour
+{
+	public void LoadLevelSence()
+	{
+		Application.LoadLevel(1);
+	}
+}

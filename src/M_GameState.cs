@@ -1,0 +1,5 @@
+public enum M_GameState
+{
+	playing,
+	useTools,
+}

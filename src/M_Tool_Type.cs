@@ -1,0 +1,8 @@
+public enum M_Tool_Type
+{
+	Hammer,
+	ExchangeItems,
+	FlyBroom,
+	ResetAllItems,
+	MagicCap,
+}

@@ -1,0 +1,4 @@
+public enum M_VungleAds
+{
+	Ads_Pack_Level_109,
+}

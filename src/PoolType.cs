@@ -1,0 +1,4 @@
+public enum PoolType
+{
+	MultyExplosionEffect = 0,
+}
