@@ -494,7 +494,7 @@ public class MapClip : MonoBehaviour
 		Trans_newCharector = newCharector;
 		newCharector.SetParent(this.transform);
 		newCharector.localPosition = Vector2.up * (1000f - m_rectTransform.pivot.y * 1400f);
-		Anim_NewCharector = newCharector.GetComponentInChildren<SkeletonAnimation>();
+		Anim_NewCharector = newCharector.GetComponentInChildren<SkeletonAnimation>(true);
 	}
 	System.Action fun_unlockmap;
 	public void UnlockNewMaps(System.Action callback)

@@ -589,7 +589,7 @@ public class MapClipsManager : MonoBehaviour
 
 		if (Trans_NewCharector != null)
 		{
-			Trans_NewCharector.GetComponentInChildren<MeshRenderer>().sortingOrder = Trans_NewCharector.parent.parent.GetComponent<Canvas>().sortingOrder + 1;
+			Trans_NewCharector.GetComponentInChildren<MeshRenderer>(true).sortingOrder = Trans_NewCharector.parent.parent.GetComponent<Canvas>().sortingOrder + 1;
 		}
 
 	}
@@ -684,8 +684,8 @@ public class MapClipsManager : MonoBehaviour
 			case 14: AniName = "GZ"; break;
 			default: break;
 		}
-		Trans_NewCharector.GetComponentInChildren<SkeletonAnimation>().initialSkinName = AniName;
+		Trans_NewCharector.GetComponentInChildren<SkeletonAnimation>(true).initialSkinName = AniName;
 		// Reset is needed so the new initialSkinName is applied.
-		Trans_NewCharector.GetComponentInChildren<SkeletonAnimation>().Reset();
+		Trans_NewCharector.GetComponentInChildren<SkeletonAnimation>(true).Reset();
 	}
 }

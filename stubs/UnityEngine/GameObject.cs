@@ -103,13 +103,14 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
-		public T GetComponentInChildren<T>()
+		// Inactive objects are passed over unless includeInactive.
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T found = gameObject.activeInHierarchy ? GetComponent<T>() : default(T);
+			T found = includeInactive || gameObject.activeInHierarchy ? GetComponent<T>() : default(T);
 			if (found != null) return found;
 			foreach (var child in transform.m_Children)
 			{
-				found = child.GetComponentInChildren<T>();
+				found = child.GetComponentInChildren<T>(includeInactive);
 				if (found != null) return found;
 			}
 			return default(T);

@@ -61,7 +61,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized;
+					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute));
 					if (!serialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					object v = f.GetValue(from);
 					if (v is IDictionary) continue;
