@@ -226,6 +226,16 @@ namespace Example
 			var full = Build.Go("Heart_Full", heart.transform, true);
 			var offer = Build.Go("SpecialOfferButton", scaler.transform, true);
 			var clear = Build.Go("Button_ClearData", scaler.transform, true);
+			var message = Build.Go("Message", scaler.transform, true).transform;
+			Build.Image("Image", Build.Go<Image>("MessageButton", message, true).transform);
+			foreach (var n in new[] { "Curtain", "Shadow", "Panels" }) Build.Go(n, message, true).SetActive(false);
+			var panels = message.FindChild("Panels");
+			Build.Text("Title", panels);
+			Build.Go("Panel_College", panels, true);
+			var panel = Build.Go("Panel_Message", panels, true).transform;
+			Build.Text("Text", Build.Image("Msg_Count", panel).transform);
+			Build.Text("Text_Locked", Build.Go("LockedButton", panel, true).transform);
+			Build.Text("Text_LockedDiscribe", panel);
 
 			var head = canvas.AddComponent<HeadInMap>();
 			s.shopPrefab = ShopPrefab();

@@ -141,6 +141,23 @@ public class HeadInMap : MonoBehaviour
 
         addListener(AddGold);
         addListener(AddHeart);
+
+        Transform m_message = m_transform.FindChild("Message");
+        m_MessageButton = m_message.FindChild("MessageButton").gameObject;
+        m_Message_Img = m_MessageButton.transform.FindChild("Image").GetComponent<Image>();
+        m_Message_Img_Button = m_MessageButton.GetComponent<Image>();
+        m_Curtain = m_message.FindChild("Curtain").gameObject;
+        m_Shadow = m_message.FindChild("Shadow").gameObject;
+        m_Panels = m_message.FindChild("Panels").gameObject;
+        m_TitleName = m_Panels.transform.FindChild("Title").GetComponent<Text>();
+        m_Panel_Message = m_Panels.transform.FindChild("Panel_Message");
+        m_Panel_College = m_Panels.transform.FindChild("Panel_College");
+        m_Msg_Count = m_Panel_Message.FindChild("Msg_Count").gameObject;
+        m_Text_Msg_Count = m_Msg_Count.transform.FindChild("Text").GetComponent<Text>();
+        m_LockedButton = m_Panel_Message.FindChild("LockedButton").gameObject;
+        m_Text_Locked = m_LockedButton.transform.FindChild("Text_Locked").GetComponent<Text>();
+        m_Text_LockedDiscribe = m_Panel_Message.FindChild("Text_LockedDiscribe").GetComponent<Text>();
+        addListener(m_Curtain);
         checkTime();
         RefreshSpecialOffer();
     }
@@ -167,9 +184,9 @@ public class HeadInMap : MonoBehaviour
 
             // Only TimeUnit 0 (under an hour) shows a minutes:seconds countdown. For longer spans
             // the text from GetLifeUnlimitedTime stays up until the next checkTime. Seconds are
-            // not zero-padded, so 65 s reads "1:5".
+            // zero-padded, so 65 s reads "1:05".
             if (TimeUnit == 0 && isTimerStart) {
-                m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60);
+                m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60).ToString("00");
             }
         }
     }
@@ -249,7 +266,7 @@ public class HeadInMap : MonoBehaviour
             Heart_Timer.SetActive(true);
             isTimerStart = true;
             m_time = M_GameData.getTimer();
-            m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60);
+            m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60).ToString("00");
         }
 
         for (int i = 0; i < 5; i++) {
@@ -354,10 +371,15 @@ public class HeadInMap : MonoBehaviour
 
     private void PanelMoveIn()
     {
+        m_Curtain.SetActive(true);
+        m_Shadow.SetActive(true);
+        m_Panels.SetActive(true);
+        _isPanelIn = true;
     }
 
     private void PanelMoveOut()
     {
+        StartCoroutine(hidePanel(0.5f));
     }
 
     private IEnumerator hidePanel(float time)
