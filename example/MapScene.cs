@@ -254,6 +254,33 @@ namespace Example
 			return head;
 		}
 
+		// The gift pack popup: its clip reveals up to three rewards at DJRC1..3 while it comes in.
+		public static GameObject GiftPackPrefab()
+		{
+			var popup = Build.Prefab("PopupPackInMap");
+			var pack = popup.AddComponent<PopupPackInMap>();
+			var inner = Build.Go("Scaler", Build.Go("Scaler", popup.transform, true).transform, true).transform;
+			var bg = Build.Go("Background_Level", inner, true).transform;
+			Build.Image("Button_Close", bg).gameObject.SetActive(false);
+			Build.Go("Open", bg, true).SetActive(false);
+			var data = Data(("XH", 1f), ("TC", 0.5f)).Add("RC", 1f, ("DJRC1", 0.4f), ("DJRC2", 0.6f), ("DJRC3", 0.8f));
+			Build.Set(pack, "m_Anim", Build.Spine(Build.Go("Anim", inner), data, "RC"));
+			var treasures = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				treasures[i] = Build.Go<CanvasGroup>("Treasure" + i, inner, true).gameObject;
+				Build.Image("Image", treasures[i].transform);
+				Build.Text("Text_Name", treasures[i].transform);
+				Build.Text("Text_Count", treasures[i].transform);
+				treasures[i].SetActive(false);
+			}
+			Build.Set(pack, "_treasureList", treasures);
+			Build.Set(pack, "m_ButtonSpr", Build.Sprite("button_wide"));
+			pack.m_tools = Build.Sprites("tool", 7);
+			pack.VideoNotReady = Build.Prefab("VideoNotReady");
+			return popup;
+		}
+
 		public static GameObject ShopPrefab()
 		{
 			var shop = Build.Prefab("Shop");

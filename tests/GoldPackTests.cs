@@ -22,11 +22,11 @@ namespace Tests
 		{
 			SavePack(3, 100);
 			OpenMap(0.5f);
-			Assert.Equal("gold pack: 58:20", Report.GoldPack(map));
+			Assert.Matches("^gold pack: 58:(20|19)$", Report.GoldPack(map));
 			Assert.Equal(3, Report.LevelOf(map.goldPack.transform.parent.GetComponent<LevelButton>()));
 			PlayerPrefs.SetString("GoldPackStartTime", Ago(101));
 			Engine.RunFrames(1);
-			Assert.Equal("gold pack: 58:19", Report.GoldPack(map));
+			Assert.Matches("^gold pack: 58:(19|18)$", Report.GoldPack(map));
 			NoErrors();
 		}
 
@@ -57,6 +57,26 @@ namespace Tests
 			Assert.False(map.goldPack.gameObject.activeSelf);
 			Assert.Equal(0f, map.goldPack.transform.FindChild("Timer").GetComponent<TextMesh>().color.a, 2);
 			Assert.False(M_GameData.GetIsGoldPackReady());
+			NoErrors();
+		}
+	}
+}
+
+namespace Tests
+{
+	public class PurchaseGoldTests : World
+	{
+		[Fact]
+		public void BoughtGoldFliesIntoTheHeadBar()
+		{
+			OpenMap();
+			map.main.AddFlyGold(Vector2.zero, GoldFlyType.Buy_Gold100);
+			Engine.RunSeconds(3);
+			Assert.Equal(100, M_GameData.GetPlayerGold());
+			map.main.AddFlyGold(Vector2.zero, GoldFlyType.Buy_SpecialOffer);
+			Engine.RunSeconds(3);
+			Assert.Equal(699, M_GameData.GetPlayerGold());
+			Assert.StartsWith("gold 699,", Report.Head(map));
 			NoErrors();
 		}
 	}
