@@ -20,15 +20,14 @@ public class LightManager : MonoBehaviour {
     {
         if (e.ToString() == "launch")
         {
-            // Only the harvest variant is run as a coroutine; otherwise the return value is
-            // discarded, so if the method is an iterator nothing in it runs.
+            // Both the harvest variant and the plain bolt run the explosion as a coroutine.
             if (state.GetCurrent(trackIndex).ToString() == "jiesuan_shandian")
             {
                 StartCoroutine(M_GamePlay.Instance.resetFiveMarchExplosionItems(index, m_LightingTargetPos, true));
             }
             else
             {
-                M_GamePlay.Instance.resetFiveMarchExplosionItems(index, m_LightingTargetPos);
+                StartCoroutine(M_GamePlay.Instance.resetFiveMarchExplosionItems(index, m_LightingTargetPos));
             }
 
             FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_Explosion_Five_ER);

@@ -36,7 +36,7 @@ namespace Tests
 			Engine.LoadScene(2);
 			Engine.RunFrames(1);
 			level.SetGoals();
-			Engine.RunFrames(1);
+			Engine.RunSeconds(0.6f);
 		}
 
 		protected void NoErrors()
