@@ -80,7 +80,7 @@ namespace Example
 			var skill = Build.Go<SkillManManager>("SkillMan", null, true);
 			var scaler = Build.Go("Scaler", skill.transform, true);
 			Build.Set(skill, "m_scaler", scaler.transform);
-			Build.Set(skill, "m_Anim_SkillMan", Build.Spine(Build.Go("SkillManAnim", scaler.transform), SkillManData()));
+			Build.Set(skill, "m_Anim_SkillMan", Build.Spine(Build.Go("SkillManAnim", scaler.transform), SkillManData(), "XH", true));
 			var bar = Build.Go<CanvasGroup>("Bar", scaler.transform, true);
 			bar.alpha = 0;
 			Build.Set(skill, "m_BarGroup", bar);
