@@ -102,6 +102,8 @@ namespace Example
 			sa.skeletonDataAsset = data;
 			sa.AnimationName = animation;
 			sa.loop = loop;
+			// Already awake on a live object: rebuilt with its data, as a loaded one would be.
+			if (go.activeInHierarchy) sa.Reset();
 			return sa;
 		}
 
