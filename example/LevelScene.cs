@@ -159,6 +159,19 @@ namespace Example
 			return string.Join(", ", parts);
 		}
 
+		public int Stars()
+		{
+			int n = 0;
+			for (int i = 0; i < 3; i++) if (Head().FindChild("Star" + i).GetComponent<Image>().sprite.name == "bar_star_on") n++;
+			return n;
+		}
+
+		public string SkillManState()
+		{
+			var man = Build.Get<SkeletonAnimation>(skill, "m_Anim_SkillMan");
+			return "the skill man plays " + man.state.GetCurrent(Build.Get<int>(skill, "Anim_Index"));
+		}
+
 		public Transform Cell(int c, int r) { return board.FindChild("Cell_" + c + "_" + r); }
 
 		// A finger pressed and lifted on the piece in a cell.

@@ -90,6 +90,24 @@ namespace Example
 			Engine.RunFrames(1);
 			Console.WriteLine("   " + level.CellReport(0, 0) + " and " + level.CellReport(1, 0) + " swapped; steps left: " + level.StepText);
 
+			Console.WriteLine("6. The level is played to its end, as the board would report it");
+			level.head.showScore(2000);
+			Engine.RunSeconds(1);
+			Console.WriteLine("   score 2000 of 3000: " + level.Stars() + " stars lit, best saved " + M_GameData.getLevelStar(M_GameData.getMapLevel()));
+			Engine.RunSeconds(3);
+			level.head.AddCollegeCollection(10);
+			Engine.RunSeconds(1.5f);
+			Console.WriteLine("   10 pieces collected for the skill: ready " + level.head.isSkillReady() + ", " + level.SkillManState());
+			level.level.isCollegeSkillLaunching = true;
+			level.head.StartLaunchSkill();
+			Engine.RunSeconds(1);
+			Console.WriteLine("   skill launched: ready " + level.head.isSkillReady() + ", launching " + level.level.isCollegeSkillLaunching);
+			int won = M_GameData.getMapLevel();
+			for (int i = 1; i <= 3; i++) level.head.addOwnCount(i, 10 + 5 * i);
+			Console.WriteLine("   all goals collected: " + level.Goals() + "; last level now " + M_GameData.getLastLevel() + (M_GameData.getIsOpenNewLevel() ? ", level " + M_GameData.getLastLevel() + " to open on the map" : ""));
+			Engine.RunSeconds(1.5f);
+			Console.WriteLine("   harvest over: " + (GameObject.Find("PopupVictory(Clone)") != null ? "the victory popup for level " + won + " is open" : "no victory popup"));
+
 			foreach (var e in Engine.Errors) Console.WriteLine("error: " + e);
 			return Engine.Errors.Count == 0 ? 0 : 1;
 		}
