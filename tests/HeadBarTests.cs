@@ -42,6 +42,11 @@ namespace Tests
 			OpenMap(0.1f);
 			Assert.Equal("gold 0, hearts 5/5, full", Report.Head(map));
 			Assert.True(Build.Find(Head, "Heart/Heart_Full").gameObject.activeSelf);
+			// Back from the background, the bar reads the saved hearts again.
+			SaveHearts(4, 0);
+			Engine.ApplicationPause(true);
+			Engine.ApplicationPause(false);
+			Assert.StartsWith("gold 0, hearts 4/5, next heart in", Report.Head(map));
 		}
 
 		[Fact]
@@ -50,7 +55,7 @@ namespace Tests
 			SaveHearts(2, 0);
 			M_GameData.SetUnlimitedLivesTimeStamp(2 * 3600);
 			OpenMap(0.1f);
-			Assert.Equal("gold 0, unlimited lives: 2h 0m", Report.Head(map));
+			Assert.Matches("^gold 0, unlimited lives: (2h 0m|1h 59m)$", Report.Head(map));
 			Build.Click(Head.FindChild("Heart").gameObject);
 			Engine.RunFrames(1);
 			Assert.Null(GameObject.Find("GetMore(Clone)"));

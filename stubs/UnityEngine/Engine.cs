@@ -35,6 +35,14 @@ namespace UnityEngine
 			RunFrames((int)Math.Ceiling(seconds / DeltaTime - 1e-4));
 		}
 
+		// The app goes to the background or comes back: OnApplicationPause to every awake behaviour.
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (var go in Objects.ToArray())
+				foreach (var c in go.m_Components.ToArray())
+					if (c is MonoBehaviour b && b.m_Awoken && !b.m_Destroyed) Call(b, "OnApplicationPause", paused);
+		}
+
 		public static void LoadScene(int index)
 		{
 			Application.loadedLevel = index;
