@@ -16,8 +16,11 @@ namespace Tests
 			Report.Button(map, 1).LevelButtonClick();
 			Engine.RunFrames(1);
 			Build.Click(Build.Find(Report.OpenPopup().transform, "Scaler/Button_Play").gameObject);
+			Engine.RunFrames(2);
+			var overlay = Build.Find(GameObject.Find("LoadingCanvas(Clone)").transform, "Scaler/Loading").GetComponent<SkeletonAnimation>();
+			Assert.Equal("RC", overlay.state.GetCurrent(0).ToString());
 			var texts = new List<string>();
-			for (int i = 0; i < 45; i++)
+			for (int i = 2; i < 45; i++)
 			{
 				Engine.RunFrames(1);
 				if (texts.LastOrDefault() != Report.LoadingText()) texts.Add(Report.LoadingText());
