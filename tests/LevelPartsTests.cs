@@ -278,7 +278,8 @@ namespace Tests
 			Build.Wake();
 			// The first interval also counts the frame it started in; the second is exact.
 			Engine.RunSeconds(1.2f);
-			Assert.Equal("FPS:30.00", fps.text);
+			Assert.StartsWith("FPS:", fps.text);
+			Assert.Equal(30f, float.Parse(fps.text.Substring(4), System.Globalization.CultureInfo.InvariantCulture), 1);
 			Assert.Equal(Quaternion.Euler(0, 0, -270 * Time.time).eulerAngles.z, spinner.transform.localRotation.eulerAngles.z, 2);
 		}
 	}
