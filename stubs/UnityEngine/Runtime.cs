@@ -8,12 +8,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_Real;
+		static double s_Real;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; private set; }
 		// Real time since the program started; a new world does not turn it back.
-		public static float realtimeSinceStartup { get { return s_Real; } }
+		public static float realtimeSinceStartup { get { return (float)s_Real; } }
 
 		internal static void Advance(float dt) { deltaTime = dt; time += dt; s_Real += dt; frameCount++; }
 		internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }
