@@ -166,10 +166,11 @@ namespace Example
 			return n;
 		}
 
-		public string SkillManState()
+		// The clip on the skill man's newest track.
+		public string SkillManClip()
 		{
 			var man = Build.Get<SkeletonAnimation>(skill, "m_Anim_SkillMan");
-			return "the skill man plays " + man.state.GetCurrent(Build.Get<int>(skill, "Anim_Index"));
+			return man.state.GetCurrent(Build.Get<int>(skill, "Anim_Index")).ToString();
 		}
 
 		public Transform Cell(int c, int r) { return board.FindChild("Cell_" + c + "_" + r); }

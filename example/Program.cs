@@ -97,7 +97,7 @@ namespace Example
 			Engine.RunSeconds(3);
 			level.head.AddCollegeCollection(10);
 			Engine.RunSeconds(1.5f);
-			Console.WriteLine("   10 pieces collected for the skill: ready " + level.head.isSkillReady() + ", " + level.SkillManState());
+			Console.WriteLine("   10 pieces collected for the skill: ready " + level.head.isSkillReady() + ", the skill man plays " + level.SkillManClip());
 			level.level.isCollegeSkillLaunching = true;
 			level.head.StartLaunchSkill();
 			Engine.RunSeconds(1);

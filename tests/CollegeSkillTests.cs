@@ -10,7 +10,7 @@ namespace Tests
 		Transform Skill { get { return Build.Find(level.head.transform, "Scaler/Head/CollegeSkill"); } }
 		string Left { get { return Skill.FindChild("Collections").GetComponent<Text>().text; } }
 		SkeletonAnimation Man { get { return Build.Get<SkeletonAnimation>(level.skill, "m_Anim_SkillMan"); } }
-		string Playing { get { return Man.state.GetCurrent(Build.Get<int>(level.skill, "Anim_Index")).ToString(); } }
+		string Playing { get { return level.SkillManClip(); } }
 		Image Fill { get { return Build.Get<Image>(level.skill, "Image_CollectFill"); } }
 
 		[Fact]

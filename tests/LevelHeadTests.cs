@@ -12,12 +12,6 @@ namespace Tests
 		string Need(int i) { return Condition(i).FindChild("NeedCount").GetComponent<Text>().text; }
 		bool Full(int i) { return Condition(i).FindChild("Full").GetComponent<Image>().enabled; }
 		float Bar { get { return Build.Find(Head, "ProgressBar/Bar_Gray").GetComponent<Image>().fillAmount; } }
-		int LitStars()
-		{
-			int n = 0;
-			for (int i = 0; i < 3; i++) if (Head.FindChild("Star" + i).GetComponent<Image>().sprite.name == "bar_star_on") n++;
-			return n;
-		}
 
 		[Fact]
 		public void MeetingAllGoalsWinsTheNewestLevel()
@@ -77,18 +71,18 @@ namespace Tests
 			level.head.showScore(1500);
 			Engine.RunSeconds(0.6f);
 			Assert.Equal(0.5f, Bar, 2);
-			Assert.Equal(1, LitStars());
+			Assert.Equal(1, level.Stars());
 			Assert.Equal(1, M_GameData.getLevelStar(3));
 
 			M_GameData.setLevelStar(3, 3);
 			level.head.showScore(2000);
 			Engine.RunSeconds(0.6f);
-			Assert.Equal(2, LitStars());
+			Assert.Equal(2, level.Stars());
 			Assert.Equal(3, M_GameData.getLevelStar(3));
 			level.head.showScore(9000);
 			Engine.RunSeconds(0.6f);
 			Assert.Equal(0.96f, Bar, 2);
-			Assert.Equal(3, LitStars());
+			Assert.Equal(3, level.Stars());
 
 			M_GamePlay.Instance.StartPopupVictory();
 			Engine.RunFrames(1);
@@ -105,10 +99,10 @@ namespace Tests
 			OpenLevel();
 			level.head.showScore(3000);
 			Engine.RunSeconds(0.3f);
-			Assert.Equal(1, LitStars());
+			Assert.Equal(1, level.Stars());
 			level.head.showScore(3000);
 			Engine.RunSeconds(0.3f);
-			Assert.Equal(2, LitStars());
+			Assert.Equal(2, level.Stars());
 		}
 
 		[Fact]

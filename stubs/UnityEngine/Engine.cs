@@ -154,7 +154,8 @@ namespace UnityEngine
 				if (r.m_Owner == owner && (name == null || r.m_Name == name)) r.m_Done = true;
 		}
 
-		internal static void StopCoroutinesUnder(GameObject go)
+		// Coroutines stop when their object is no longer active in the hierarchy.
+		internal static void StopInactiveCoroutines()
 		{
 			foreach (var r in s_Routines)
 				if (!r.m_Owner.gameObject.activeInHierarchy) r.m_Done = true;

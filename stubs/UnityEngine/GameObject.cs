@@ -46,7 +46,7 @@ namespace UnityEngine
 			if (m_ActiveSelf == value) return;
 			m_ActiveSelf = value;
 			if (value) Engine.Wake(this);
-			else Engine.StopCoroutinesUnder(this);
+			else Engine.StopInactiveCoroutines();
 		}
 
 		public T GetComponent<T>()

@@ -59,7 +59,7 @@ namespace UnityEngine
 			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
 			m_LocalScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
 			if (!wasActive && gameObject.activeInHierarchy) Engine.Wake(gameObject);
-			else if (wasActive && !gameObject.activeInHierarchy) Engine.StopCoroutinesUnder(gameObject);
+			else if (wasActive && !gameObject.activeInHierarchy) Engine.StopInactiveCoroutines();
 		}
 
 		internal void SetParentRaw(Transform p)
