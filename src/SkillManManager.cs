@@ -95,6 +95,7 @@ public class SkillManManager : MonoBehaviour
                 break;
         }
         m_Anim_SkillMan.Reset();
+        Anim_Index = 0;
         Image_CollectOrig.SetNativeSize();
         Image_CollectFinal.SetNativeSize();
         RefreshCollections();

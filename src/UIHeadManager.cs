@@ -629,6 +629,7 @@ public class UIHeadManager : MonoBehaviour
 				m_skillCollectionHave1 = m_skillCollectionHave;
 				m_skillCollectionHave = m_skillCollectionHave2;
 			}
+			m_skillManager.AddCollegeCollection(m_skillCollectionHave - (isSkill1 ? m_skillCollectionHave2 : m_skillCollectionHave1));
 		}
 		RefreshCollections();
 	}

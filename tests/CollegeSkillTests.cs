@@ -12,6 +12,7 @@ namespace Tests
 		SkeletonAnimation Man { get { return Build.Get<SkeletonAnimation>(level.skill, "m_Anim_SkillMan"); } }
 		string Playing { get { return level.SkillManClip(); } }
 		Image Fill { get { return Build.Get<Image>(level.skill, "Image_CollectFill"); } }
+		string Bar { get { return Build.Get<Text>(level.skill, "Text_CollectCount").text; } }
 
 		[Fact]
 		public void ChargedSkillLaunchesAndSpendsItsCharge()
@@ -26,7 +27,7 @@ namespace Tests
 			level.head.AddCollegeCollection(5);
 			Engine.RunSeconds(1);
 			Assert.Equal("5", Left);
-			Assert.Equal("5/10", Build.Get<Text>(level.skill, "Text_CollectCount").text);
+			Assert.Equal("5/10", Bar);
 			Assert.Equal(0.49f, Fill.fillAmount, 2);
 			Assert.False(level.head.isSkillReady());
 			level.head.AddCollegeCollection(5);
@@ -53,16 +54,36 @@ namespace Tests
 		public void TappingTheSkillSwapsSkillsEachKeepingItsCharge()
 		{
 			OpenLevel();
-			level.head.AddCollegeCollection(3);
-			Assert.Equal("7", Left);
+			Engine.RunSeconds(4);
+			level.head.AddCollegeCollection(2);
+			Engine.RunSeconds(1);
 			Build.Click(Skill.gameObject);
-			Assert.Equal("8", Left);
 			Assert.Equal("huang", Man.skeleton.Skin);
 			Assert.Equal(M_CollegeSkillIndex.Skill_3_CreateFourMarch_C, level.level.m_CollegeSkills[0].Index);
+			Assert.Equal("0/8", Bar);
+			level.head.AddCollegeCollection(5);
+			Assert.Equal("3", Left);
+			Assert.Equal("5/8", Bar);
+
 			Build.Click(Skill.gameObject);
-			Assert.Equal("7", Left);
+			Assert.Equal("hong", Man.skeleton.Skin);
+			Assert.Equal("8", Left);
+			Assert.Equal("2/10", Bar);
 			Engine.RunFrames(1);
 			Assert.NotNull(GameObject.Find("MultyExplosionEffect(Clone)"));
+
+			// After the skill man's new entrance, a full charge launches as before.
+			Engine.RunSeconds(5);
+			level.head.AddCollegeCollection(8);
+			Engine.RunSeconds(2);
+			Assert.True(level.head.isSkillReady());
+			Assert.Equal("TZ_XH", Playing);
+			level.level.isCollegeSkillLaunching = true;
+			level.head.StartLaunchSkill();
+			Engine.RunSeconds(1.5f);
+			Assert.Equal("10", Left);
+			Assert.False(level.level.isCollegeSkillLaunching);
+			NoErrors();
 		}
 
 		[Fact]
