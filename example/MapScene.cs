@@ -142,7 +142,10 @@ namespace Example
 			flyGold.AddComponent<SpriteRenderer>();
 			s.popupPrefab = PopupPrefab();
 			s.specialOfferPrefab = Build.Prefab("SpecialOffer");
-			Build.Go("Scaler", s.specialOfferPrefab.transform);
+			s.specialOfferPrefab.AddComponent<SpecialOfferManager>();
+			var offerScaler = Build.Go("Scaler", s.specialOfferPrefab.transform, true);
+			Build.Go("Button_Close", offerScaler.transform, true);
+			Build.Go("Button_Buy", offerScaler.transform, true);
 			var test = Build.Go("TestLevel", mapRoot.transform);
 			var shot = Build.Go("ScreenShot", mapRoot.transform);
 			Build.Set(s.main, "m_PopupCanvas", s.popupPrefab);

@@ -32,6 +32,14 @@ namespace Example
 				Console.WriteLine("   " + Report.Truck(map));
 				Engine.RunSeconds(8);
 				Console.WriteLine("   open-new-level flag is now " + M_GameData.getIsOpenNewLevel());
+				var offer = GameObject.Find("SpecialOffer(Clone)");
+				if (offer != null)
+				{
+					Console.WriteLine("   the truck's special offer is " + (offer.transform.FindChild("Scaler").gameObject.activeInHierarchy ? "shown" : "hidden") + "; tapping its close");
+					Build.Click(Build.Find(offer.transform, "Scaler/Button_Close").gameObject);
+					Engine.RunSeconds(1);
+					Console.WriteLine("   the special offer is " + (GameObject.Find("SpecialOffer(Clone)") == null ? "closed" : "still open"));
+				}
 				var popup = Report.OpenPopup();
 				if (popup != null) Console.WriteLine("   the gift opened the level popup for level " + popup.rLevel + "; closing it");
 				if (popup != null) UnityEngine.Object.Destroy(popup.gameObject);

@@ -73,8 +73,15 @@ namespace Tests
 			map.main.AddFlyGold(Vector2.zero, GoldFlyType.Buy_Gold100);
 			Engine.RunSeconds(3);
 			Assert.Equal(100, M_GameData.GetPlayerGold());
-			map.main.AddFlyGold(Vector2.zero, GoldFlyType.Buy_SpecialOffer);
+			// The head bar's special offer, bought while the store pays.
+			PlayerPrefs.SetInt("HasCheapOffer", 1);
+			map.head.RefreshSpecialOffer();
+			Build.Click(map.head.transform.FindChild("Scaler").FindChild("SpecialOfferButton").gameObject);
+			Engine.RunFrames(1);
+			Aux_UnityAndroid.testStorePaid = true;
+			Build.Click(Build.Find(GameObject.Find("SpecialOffer(Clone)").transform, "Scaler/Button_Buy").gameObject);
 			Engine.RunSeconds(3);
+			Assert.Null(GameObject.Find("SpecialOffer(Clone)"));
 			Assert.Equal(699, M_GameData.GetPlayerGold());
 			Assert.StartsWith("gold 699,", Report.Head(map));
 			NoErrors();

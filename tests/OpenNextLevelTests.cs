@@ -53,17 +53,28 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SpecialOfferStopWaitsUntilTheOfferCloses()
+		public void SpecialOfferStopShowsTheOfferUntilItsCloseFreesTheMap()
 		{
 			OpenNew(12);
-			Engine.RunSeconds(4);
+			Engine.RunSeconds(6);
 			GameObject offer = GameObject.Find("SpecialOffer(Clone)");
-			Assert.NotNull(offer);
-			Engine.RunSeconds(3);
+			Assert.True(offer.transform.FindChild("Scaler").gameObject.activeInHierarchy);
+			Build.Click(Build.Find(offer.transform, "Scaler/Button_Buy").gameObject);
+			Engine.RunSeconds(1);
+			Assert.NotNull(GameObject.Find("SpecialOffer(Clone)"));
+			Assert.Equal(0, M_GameData.GetPlayerGold());
 			Assert.False(map.scroll.vertical);
-			Object.Destroy(offer);
+			Report.Button(map, 12).LevelButtonClick();
+			Engine.RunSeconds(0.5f);
+			Assert.Null(Report.OpenPopup());
+
+			Build.Click(Build.Find(offer.transform, "Scaler/Button_Close").gameObject);
 			Engine.RunSeconds(2);
+			Assert.True(offer == null);
 			Assert.True(map.scroll.vertical);
+			Report.Button(map, 12).LevelButtonClick();
+			Engine.RunSeconds(0.5f);
+			Assert.NotNull(Report.OpenPopup());
 			NoErrors();
 		}
 

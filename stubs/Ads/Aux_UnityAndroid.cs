@@ -8,6 +8,7 @@ using UnityEngine;
 public class Aux_UnityAndroid
 {
 	public static string product_noads = "noads";
+	public static string product_specialoffer = "specialoffer";
 	public static string BonusID_Gold_GoldPack = "gold_goldpack";
 	public static string BonusID_Gold_StarPack = "gold_starpack";
 
