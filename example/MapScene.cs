@@ -230,7 +230,6 @@ namespace Example
 			var offer = Build.Go("SpecialOfferButton", scaler.transform, true);
 			var clear = Build.Go("Button_ClearData", scaler.transform, true);
 			var message = Build.Go("Message", scaler.transform, true).transform;
-			Build.Image("Image", Build.Go<Image>("MessageButton", message, true).transform);
 			foreach (var n in new[] { "Curtain", "Shadow", "Panels" }) Build.Go(n, message, true).SetActive(false);
 			var panels = message.FindChild("Panels");
 			Build.Text("Title", panels);

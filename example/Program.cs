@@ -41,7 +41,7 @@ namespace Example
 					Console.WriteLine("   the special offer is " + (GameObject.Find("SpecialOffer(Clone)") == null ? "closed" : "still open"));
 				}
 				var popup = Report.OpenPopup();
-				if (popup != null) Console.WriteLine("   the gift opened the level popup for level " + popup.rLevel + "; closing it");
+				if (popup != null) Console.WriteLine("   the gift opened the level popup: " + Report.PopupLevel() + "; closing it");
 				if (popup != null) UnityEngine.Object.Destroy(popup.gameObject);
 			}
 			Engine.RunSeconds(3);
@@ -77,7 +77,7 @@ namespace Example
 			Report.Button(map, last).LevelButtonClick();
 			Engine.RunSeconds(0.5f);
 			var levelPopup = Report.OpenPopup();
-			Console.WriteLine("   current level " + last + ": " + (levelPopup == null ? "nothing opens" : "the level popup opens for level " + levelPopup.rLevel));
+			Console.WriteLine("   current level " + last + ": " + (levelPopup == null ? "nothing opens" : "the level popup opens: " + Report.PopupLevel()));
 			if (levelPopup == null) return 1;
 
 			Console.WriteLine("4. Play is pressed");

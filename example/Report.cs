@@ -91,6 +91,12 @@ namespace Example
 			return go == null ? null : go.GetComponent<PopupManager>();
 		}
 
+		// The level the open level popup shows ("Level 3"), from its Text_Level.
+		public static string PopupLevel()
+		{
+			return Build.Find(OpenPopup().transform, "Scaler/Text_Level").GetComponent<Text>().text;
+		}
+
 		public static string LoadingText()
 		{
 			var go = GameObject.Find("LoadingCanvas(Clone)");

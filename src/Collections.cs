@@ -1,9 +1,8 @@
 /// <summary>
-/// Kinds of pieces collected for goals and skills; 1 to 7 are the coloured pieces.
+/// Kinds of pieces collected for goals and skills; 1 to 6 are the coloured pieces.
 /// </summary>
 public enum Collections
 {
-	None = 0,
 	Item_B = 1,
 	Item_G = 2,
 	Item_O = 3,

@@ -143,9 +143,6 @@ public class HeadInMap : MonoBehaviour
         addListener(AddHeart);
 
         Transform m_message = m_transform.FindChild("Message");
-        m_MessageButton = m_message.FindChild("MessageButton").gameObject;
-        m_Message_Img = m_MessageButton.transform.FindChild("Image").GetComponent<Image>();
-        m_Message_Img_Button = m_MessageButton.GetComponent<Image>();
         m_Curtain = m_message.FindChild("Curtain").gameObject;
         m_Shadow = m_message.FindChild("Shadow").gameObject;
         m_Panels = m_message.FindChild("Panels").gameObject;

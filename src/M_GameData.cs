@@ -42,24 +42,60 @@ public static class M_GameData
 	}
 
 	#region 关卡进度
-	public static int getLastLevel() { return PlayerPrefs.GetInt("LastLevel", 1); }
-	public static void setLastLevel(int level) { PlayerPrefs.SetInt("LastLevel", level); }
+	public static int getLastLevel()
+	{
+		return PlayerPrefs.GetInt("LastLevel", 1);
+	}
+	public static void setLastLevel(int level)
+	{
+		PlayerPrefs.SetInt("LastLevel", level);
+	}
 
-	public static int getLevelStar(int level) { return PlayerPrefs.GetInt("LevelStar_" + level, 0); }
-	public static void setLevelStar(int level, int stars) { PlayerPrefs.SetInt("LevelStar_" + level, stars); }
+	public static int getLevelStar(int level)
+	{
+		return PlayerPrefs.GetInt("LevelStar_" + level, 0);
+	}
+	public static void setLevelStar(int level, int stars)
+	{
+		PlayerPrefs.SetInt("LevelStar_" + level, stars);
+	}
 
-	public static int getMapLevel() { return PlayerPrefs.GetInt("MapLevel", 1); }
-	public static void setMapLevel(int level) { PlayerPrefs.SetInt("MapLevel", level); }
+	public static int getMapLevel()
+	{
+		return PlayerPrefs.GetInt("MapLevel", 1);
+	}
+	public static void setMapLevel(int level)
+	{
+		PlayerPrefs.SetInt("MapLevel", level);
+	}
 
-	public static int getMapIndex() { return PlayerPrefs.GetInt("MapIndex", 1); }
+	public static int getMapIndex()
+	{
+		return PlayerPrefs.GetInt("MapIndex", 1);
+	}
 
-	public static int getPreLevelInMap(int mapIndex) { return PlayerPrefs.GetInt("PreLevelInMap_" + mapIndex, 0); }
+	public static int getPreLevelInMap(int mapIndex)
+	{
+		return PlayerPrefs.GetInt("PreLevelInMap_" + mapIndex, 0);
+	}
 
-	public static bool getIsOpenNewLevel() { return GetBool("OpenNewLevel", false); }
-	public static void setIsOpenNewLevel(bool value) { SetBool("OpenNewLevel", value); }
+	public static bool getIsOpenNewLevel()
+	{
+		return GetBool("OpenNewLevel", false);
+	}
+	public static void setIsOpenNewLevel(bool value)
+	{
+		SetBool("OpenNewLevel", value);
+	}
 
-	public static bool getTurnNextLevel() { return GetBool("TurnNextLevel", false); }
-	public static void setTurnNextLevel(bool value) { SetBool("TurnNextLevel", value); }
+	public static bool getTurnNextLevel()
+	{
+		return GetBool("TurnNextLevel", false);
+	}
+	public static void setTurnNextLevel(bool value)
+	{
+		SetBool("TurnNextLevel", value);
+	}
 
 	/// <summary>
 	/// The level numbers of one map, 30 a map.
@@ -74,12 +110,21 @@ public static class M_GameData
 		return levels;
 	}
 
-	public static void CheckPreitem() { PlayerPrefs.DeleteKey("PreItem"); }
+	public static void CheckPreitem()
+	{
+		PlayerPrefs.DeleteKey("PreItem");
+	}
 	#endregion
 
 	#region 金币与道具
-	public static int GetPlayerGold() { return PlayerPrefs.GetInt("PlayerGold", 0); }
-	public static void AddPlayerGold(int gold) { PlayerPrefs.SetInt("PlayerGold", GetPlayerGold() + gold); }
+	public static int GetPlayerGold()
+	{
+		return PlayerPrefs.GetInt("PlayerGold", 0);
+	}
+	public static void AddPlayerGold(int gold)
+	{
+		PlayerPrefs.SetInt("PlayerGold", GetPlayerGold() + gold);
+	}
 
 	public static void AddTool(M_Tool_Type type, int count)
 	{
@@ -88,14 +133,32 @@ public static class M_GameData
 	#endregion
 
 	#region 设置
-	public static bool GetIsPlayAds() { return GetBool("PlayAds", true); }
-	public static void SetIsPlayAds(bool value) { SetBool("PlayAds", value); }
+	public static bool GetIsPlayAds()
+	{
+		return GetBool("PlayAds", true);
+	}
+	public static void SetIsPlayAds(bool value)
+	{
+		SetBool("PlayAds", value);
+	}
 
-	public static bool getIsAudioOpen() { return GetBool("AudioOpen", true); }
-	public static bool getIsMusicOpen() { return GetBool("MusicOpen", true); }
+	public static bool getIsAudioOpen()
+	{
+		return GetBool("AudioOpen", true);
+	}
+	public static bool getIsMusicOpen()
+	{
+		return GetBool("MusicOpen", true);
+	}
 
-	public static int GetLoadingIndex() { return PlayerPrefs.GetInt("LoadingIndex", 100); }
-	public static void SetLoadingIndex(int index) { PlayerPrefs.SetInt("LoadingIndex", index); }
+	public static int GetLoadingIndex()
+	{
+		return PlayerPrefs.GetInt("LoadingIndex", 100);
+	}
+	public static void SetLoadingIndex(int index)
+	{
+		PlayerPrefs.SetInt("LoadingIndex", index);
+	}
 
 	public static bool rwHasCheapOffer { get { return GetBool("HasCheapOffer", false); } }
 
@@ -125,7 +188,10 @@ public static class M_GameData
 	#endregion
 
 	#region 体力
-	public static int getHeart() { return PlayerPrefs.GetInt("Heart", MaxHeart); }
+	public static int getHeart()
+	{
+		return PlayerPrefs.GetInt("Heart", MaxHeart);
+	}
 
 	/// <summary>
 	/// Adds the hearts that came back since the saved time, one every HeartTime seconds.
@@ -193,8 +259,14 @@ public static class M_GameData
 	#endregion
 
 	#region 金币礼包
-	public static bool GetIsGoldPackReady() { return GetBool("GoldPackReady", false); }
-	public static int GetGoldPackLevel() { return PlayerPrefs.GetInt("GoldPackLevel", 0); }
+	public static bool GetIsGoldPackReady()
+	{
+		return GetBool("GoldPackReady", false);
+	}
+	public static int GetGoldPackLevel()
+	{
+		return PlayerPrefs.GetInt("GoldPackLevel", 0);
+	}
 
 	/// <summary>
 	/// Seconds left of the pack's hour; the first call starts the hour.

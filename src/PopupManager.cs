@@ -7,22 +7,15 @@ using UnityEngine.UI;
 /// </summary>
 public class PopupManager : MonoBehaviour
 {
-	int m_level;
 	GameObject Button_Play;
 
 	public void InitLevel(int level)
 	{
-		m_level = level;
 		M_GameData.setMapLevel(level);
 		Transform m_transform = transform.FindChild("Scaler");
 		m_transform.FindChild("Text_Level").GetComponent<Text>().text = "Level " + level;
 		Button_Play = m_transform.FindChild("Button_Play").gameObject;
 		EventTriggerListener.Get(Button_Play).onClick = OnButtonClick;
-	}
-
-	public int rLevel
-	{
-		get { return m_level; }
 	}
 
 	void OnButtonClick(GameObject go)

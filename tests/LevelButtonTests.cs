@@ -17,7 +17,7 @@ namespace Tests
 
 			Report.Button(map, 1).LevelButtonClick();
 			Engine.RunFrames(1);
-			Assert.Equal(1, Report.OpenPopup().rLevel);
+			Assert.Equal("Level 1", Report.PopupLevel());
 			Assert.Equal("XH2_TC", GameObject.Find("GuideHand(Clone)").GetComponent<SkeletonAnimation>().state.GetCurrent(0).ToString());
 			Engine.RunSeconds(1);
 			Assert.Null(GameObject.Find("GuideHand(Clone)"));
@@ -47,7 +47,7 @@ namespace Tests
 			btn.rwIndex = 2;
 			map.main.onBtnLevel(btn.gameObject, null);
 			Engine.RunFrames(1);
-			Assert.Equal(3, Report.OpenPopup().rLevel);
+			Assert.Equal("Level 3", Report.PopupLevel());
 			NoErrors();
 		}
 
@@ -59,7 +59,7 @@ namespace Tests
 			Assert.Equal("***".Length, Report.State(Report.Button(map, 9)).Length);
 			Build.Click(Build.Get<GameObject>(map.main, "TestLevel"));
 			Engine.RunFrames(1);
-			Assert.Equal(0, Report.OpenPopup().rLevel);
+			Assert.Equal("Level 0", Report.PopupLevel());
 			Build.Click(Build.Get<GameObject>(map.main, "ScreenShot"));
 			Engine.RunFrames(1);
 			Assert.True(M_Functions.IsScreenshotMod);

@@ -37,7 +37,6 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData(M_LoadingSence.LoadingFromMap, typeof(PopupManager), false, 2)]
 		[InlineData(M_LoadingSence.LoadingFromVictory, typeof(PopupManager_Victory), true, 1)]
 		[InlineData(M_LoadingSence.LoadingFromVictory_Replay, typeof(PopupManager_Victory), true, 2)]
 		[InlineData(M_LoadingSence.LoadingFromVictory_Challenge, typeof(PopupManager_Victory_Challenge), false, 1)]
@@ -53,7 +52,7 @@ namespace Tests
 			Component m = new GameObject("Manager").AddComponent(manager);
 			string field = new Dictionary<System.Type, string>
 			{
-				{ typeof(PopupManager), "m_popupManager" }, { typeof(PopupManager_Victory), "m_popupManager_Victory" },
+				{ typeof(PopupManager_Victory), "m_popupManager_Victory" },
 				{ typeof(PopupManager_Victory_Challenge), "m_popupManager_Victory_Challenge" }, { typeof(PopupManager_Fail), "m_popupManager_Fail" },
 				{ typeof(TilteManager), "m_titleManager" }, { typeof(ExitLevelManager), "m_exitLevelManager" }, { typeof(ChallengeManager), "m_challengeManager" },
 			}[manager];

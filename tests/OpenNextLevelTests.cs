@@ -35,7 +35,7 @@ namespace Tests
 		{
 			OpenNew(4);
 			Engine.RunSeconds(6);
-			Assert.Equal(4, Report.OpenPopup().rLevel);
+			Assert.Equal("Level 4", Report.PopupLevel());
 			Assert.False(M_GameData.getTurnNextLevel());
 			NoErrors();
 		}

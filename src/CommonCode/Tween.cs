@@ -3,7 +3,7 @@ using UnityEngine;
 namespace CommonCode
 {
 	/// <summary>
-	/// The game's own tween component: it plays once over _duration from when it is enabled or
+	/// The game's own tween component: it plays once over _duration from its Start or when it is
 	/// replayed. This one bounces the object's scale.
 	/// </summary>
 	public class Tween : MonoBehaviour

@@ -12,7 +12,6 @@ namespace FMOD.Studio
 	{
 		readonly string m_Path;
 		internal EventInstance(string path) { m_Path = path; }
-		public bool isValid() { return m_Path != null; }
 		public string path { get { return m_Path; } }
 
 		void Record(string what) { if (m_Path != null) FMODUnity.RuntimeManager.Log.Add(what + " " + m_Path); }

@@ -1,5 +1,5 @@
-// Stand-in for spine-csharp 2.x: AnimationState with tracks, queued entries and the Start/End/
-// Complete/Event callbacks in 2.x order (End fires while GetCurrent still returns the ending
+// Stand-in for spine-csharp 2.x: AnimationState with tracks, queued entries and the End/Complete/
+// Event callbacks in 2.x order (End fires while GetCurrent still returns the ending
 // entry), TrackEntry, Event, Skeleton and the placeholder SkeletonData.
 using System;
 using System.Collections.Generic;
@@ -44,8 +44,7 @@ namespace Spine
 	public class Event
 	{
 		readonly string m_Name;
-		public float Time { get; private set; }
-		public Event(string name, float time) { m_Name = name; Time = time; }
+		public Event(string name) { m_Name = name; }
 		public override string ToString() { return m_Name; }
 	}
 
@@ -55,15 +54,10 @@ namespace Spine
 		internal TrackEntry m_Next;
 		internal float m_Time, m_Delay;
 		public bool loop;
-		public event AnimationState.StartEndDelegate Start, End;
 		public event AnimationState.CompleteDelegate Complete;
 		public event AnimationState.EventDelegate Event;
-		public Animation Animation { get { return m_Animation; } }
-		public float Time { get { return m_Time; } }
 		public override string ToString() { return m_Animation.Name; }
 
-		internal void OnStart(AnimationState s, int i) { Start?.Invoke(s, i); }
-		internal void OnEnd(AnimationState s, int i) { End?.Invoke(s, i); }
 		internal void OnComplete(AnimationState s, int i, int n) { Complete?.Invoke(s, i, n); }
 		internal void OnEvent(AnimationState s, int i, Event e) { Event?.Invoke(s, i, e); }
 	}
@@ -74,7 +68,7 @@ namespace Spine
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
 		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
 
-		public event StartEndDelegate Start, End;
+		public event StartEndDelegate End;
 		public event EventDelegate Event;
 		public event CompleteDelegate Complete;
 
@@ -120,18 +114,14 @@ namespace Spine
 			TrackEntry current = m_Tracks[index];
 			if (current != null)
 			{
-				current.OnEnd(this, index);
 				End?.Invoke(this, index);
 			}
 			m_Tracks[index] = entry;
-			entry.OnStart(this, index);
-			Start?.Invoke(this, index);
 		}
 
 		void ClearTrack(int index)
 		{
 			TrackEntry current = m_Tracks[index];
-			current.OnEnd(this, index);
 			End?.Invoke(this, index);
 			if (m_Tracks[index] == current) m_Tracks[index] = null;
 		}
@@ -150,7 +140,7 @@ namespace Spine
 					foreach (float at in Crossings(key.time, prev, now, dur, e.loop))
 					{
 						if (m_Tracks[i] != e) break;
-						var ev = new Event(key.name, at);
+						var ev = new Event(key.name);
 						e.OnEvent(this, i, ev);
 						Event?.Invoke(this, i, ev);
 					}

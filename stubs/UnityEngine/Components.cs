@@ -100,7 +100,6 @@ namespace UnityEngine
 			c.m_Keys.Add(new Vector2(timeEnd, valueEnd));
 			return c;
 		}
-		public void AddKey(float time, float value) { m_Keys.Add(new Vector2(time, value)); m_Keys.Sort((a, b) => a.x.CompareTo(b.x)); }
 		public float Evaluate(float time)
 		{
 			if (m_Keys.Count == 0) return 0;

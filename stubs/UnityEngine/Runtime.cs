@@ -43,12 +43,9 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
-		public static void SetFloat(string key, float value) { s_Values[key] = value; }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Random
@@ -63,8 +60,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static readonly List<string> Lines = new List<string>();
-		public static void Log(object message) { Lines.Add(Convert.ToString(message)); }
-		public static void LogError(object message) { Lines.Add("error: " + message); }
+		// Plain logs are not kept; errors go to standard error.
+		public static void Log(object message) { }
+		public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
 	}
 }

@@ -76,7 +76,6 @@ namespace UnityEngine
 			m_Parent.m_Children.Add(this);
 		}
 
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
 		// The old name of Find: a direct child by name, or null.
 		public Transform FindChild(string name) { return Find(name); }
