@@ -51,10 +51,7 @@ namespace Example
 				s_PrefabHolder = new GameObject("Prefabs");
 				s_PrefabHolder.SetActive(false);
 			}
-			var go = new GameObject(name);
-			if (rect) go.AddComponent<RectTransform>();
-			Attach(go, s_PrefabHolder.transform);
-			return go;
+			return Go(name, s_PrefabHolder.transform, rect);
 		}
 
 		// Wakes the scene's roots, as a scene load does once every object is read.
@@ -66,24 +63,25 @@ namespace Example
 			foreach (var r in roots) r.SetActive(true);
 		}
 
-		public static void Set(object target, string field, object value)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) { f.SetValue(target, value); return; }
-			}
-			throw new MissingFieldException(target.GetType().Name, field);
-		}
-
-		public static T Get<T>(object target, string field)
+		// The named field of the target's class or of a base class.
+		static FieldInfo Field(object target, string field)
 		{
 			for (Type t = target.GetType(); t != null; t = t.BaseType)
 			{
 				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | BindingFlags.Static);
-				if (f != null) return (T)f.GetValue(target);
+				if (f != null) return f;
 			}
 			throw new MissingFieldException(target.GetType().Name, field);
+		}
+
+		public static void Set(object target, string field, object value)
+		{
+			Field(target, field).SetValue(target, value);
+		}
+
+		public static T Get<T>(object target, string field)
+		{
+			return (T)Field(target, field).GetValue(target);
 		}
 
 		public static Sprite Sprite(string name) { return new Sprite { name = name }; }

@@ -27,6 +27,6 @@ public class ShopManager : MonoBehaviour
 
 	public void refreshAdsBtn()
 	{
-		transform.FindChild("Scaler").FindChild("Button_RemoveAds").gameObject.SetActive(M_GameData.GetIsPlayAds());
+		Button_RemoveAds.SetActive(M_GameData.GetIsPlayAds());
 	}
 }

@@ -52,7 +52,7 @@ namespace DG.Tweening
 			if (p < 1) return true;
 			m_Killed = true;
 			try { m_OnComplete?.Invoke(); }
-			catch (Exception e) { Engine.Errors.Add(e); Console.Error.WriteLine("[tween] " + e.Message); }
+			catch (Exception e) { Engine.Report(e); }
 			return false;
 		}
 

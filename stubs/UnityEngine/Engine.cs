@@ -151,7 +151,7 @@ namespace UnityEngine
 		internal static void StopRoutines(MonoBehaviour owner, string name)
 		{
 			foreach (var r in s_Routines)
-				if (r.m_Owner == owner && (name == null || r.m_Name == name)) r.m_Done = true;
+				if (r.m_Owner == owner && r.m_Name == name) r.m_Done = true;
 		}
 
 		// Coroutines stop when their object is no longer active in the hierarchy.

@@ -30,7 +30,7 @@ namespace UnityEngine
 		internal int m_LastFrame;
 		internal bool m_Done;
 
-		// Runs until the next yield that waits; returns false once the routine has ended.
+		// Runs until the next yield that waits; m_Done is set once the routine has ended.
 		internal void Step()
 		{
 			m_LastFrame = Time.frameCount;

@@ -76,7 +76,6 @@ namespace UnityEngine
 			m_Parent.m_Children.Add(this);
 		}
 
-
 		// The old name of Find: a direct child by name, or null.
 		public Transform FindChild(string name) { return Find(name); }
 
