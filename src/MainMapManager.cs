@@ -464,6 +464,13 @@ public class MainMapManager : MonoBehaviour
         if (newLevel > Vals.Inst._totalLevelCount)
         {
             isGoingNextLevel = false;
+            // There is no level to open: the flag is cleared, the due gold pack is paid where no
+            // level opens, and scrolling comes back as at the end of the sequence.
+            M_GameData.setIsOpenNewLevel(false);
+            if (isGetGoldPack)
+                CheckGoldPack();
+            if (!isMapLock2)
+                _scrollRect.vertical = true;
             yield break;
         }
         // The first level of each 30-level cloud segment (1, 31, 61, ...) unlocks the next map
@@ -710,10 +717,9 @@ public class MainMapManager : MonoBehaviour
         }
         if (isClaimed)
         {
-            // count is cached while entries are removed inside the loop. A match that is not the
-            // last entry shifts the indices, so a second match or the last index can be skipped or
-            // go out of range.
-            for (int i = 0, count = m_PackAdsID.Count; i < count; ++i)
+            // The loop runs from the end, so removing a match leaves the indices still to visit
+            // in place.
+            for (int i = m_PackAdsID.Count - 1; i >= 0; --i)
              {
                  if ((M_VungleAds)m_PackAdsID[i] == m_adsID)
                  {

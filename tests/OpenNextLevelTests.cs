@@ -79,6 +79,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PastTheLastLevelNothingOpensButTheMapIsFreedAndTheDuePackPaid()
+		{
+			PlayerPrefs.SetInt("GoldPackReady", 1);
+			PlayerPrefs.SetInt("GoldPackLevel", 390);
+			PlayerPrefs.SetString("GoldPackStartTime", M_Functions.GetTimeStamp());
+			OpenNew(391);
+			Engine.RunSeconds(3);
+			Assert.False(M_GameData.getIsOpenNewLevel());
+			Assert.True(map.scroll.vertical);
+			Assert.False(M_GameData.GetIsGoldPackReady());
+			Assert.InRange(M_GameData.GetPlayerGold(), 30, 48);
+			NoErrors();
+		}
+
+		[Fact]
 		public void LevelThirtyOneUnlocksTheNextMapPart()
 		{
 			OpenNew(31);
