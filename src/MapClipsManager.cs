@@ -312,9 +312,6 @@ public class MapClipsManager : MonoBehaviour
 				m_mapClipLists[i] = m_mapClipLists[i + 1];
 				m_mapClipLists[i].SetParent(mapContainers[i]);
 			}
-			// The new middle section eases its pivot back to zero because it may still carry the
-			// bend that was set while it was the bottom.
-			m_mapClipLists[1].DOPivotY(0, 0.1f);
 			for (int i = 0; i < clipCount; i++)
 			{
 				RectTransform clip = this.m_mapClipLists[i];
@@ -325,6 +322,9 @@ public class MapClipsManager : MonoBehaviour
 				clip.localRotation = Quaternion.Euler(0, 180 * _isUp.BoolToInt(), 0);
 				clip.GetComponent<MapClip>().RefreshMapClip(_isUp, i == 1);
 			}
+			// The new middle section eases its pivot back to zero because it may still carry the
+			// bend that was set while it was the top. The tween starts after the kills above.
+			m_mapClipLists[1].DOPivotY(0, 0.1f);
 
 			refreshAnimationLayer();
 
@@ -378,16 +378,14 @@ public class MapClipsManager : MonoBehaviour
 		m_mapClipLists[0].pivot = new Vector2(0.5f, pivotY);
 
 		#region 线路归正
-		if (!isDraging && !isMapMoving && !m_mainMapManager.IfIsTruckMoving())
-		{
+		if (!isDraging && !isMapMoving && !m_mainMapManager.IfIsTruckMoving()
 			//判读是否线路需要归正
-			if ((m_mapRectTrans.anchoredPosition.y + m_mapRectTrans.sizeDelta.y) < 2500)
-				return;
+			&& (m_mapRectTrans.anchoredPosition.y + m_mapRectTrans.sizeDelta.y) >= 2500
 			// The map only snaps when the middle section is within 450 of the view; it then tweens
-			// to the nearer edge of that section, 500 above or below.
-			if ((m_mapRectTrans.anchoredPosition.y + m_mapClipLists[1].anchoredPosition.y) < -450 || (m_mapRectTrans.anchoredPosition.y + m_mapClipLists[1].anchoredPosition.y) > 450)
-				return;
-
+			// to the nearer edge of that section, 500 above or below. Otherwise the rest of Update
+			// still runs.
+			&& (m_mapRectTrans.anchoredPosition.y + m_mapClipLists[1].anchoredPosition.y) >= -450 && (m_mapRectTrans.anchoredPosition.y + m_mapClipLists[1].anchoredPosition.y) <= 450)
+		{
 			isMapMoving = true;
 			if (m_mapRectTrans.anchoredPosition.y > -m_mapClipLists[1].anchoredPosition.y)
 			{
@@ -596,9 +594,10 @@ public class MapClipsManager : MonoBehaviour
 
 	public float ReBackToPlayerPos()
 	{
-		// Number of whole sections between the view and the player's section; each one adds 1.2 s
-		// to the return tween, and that duration is also what the method returns.
-		int moveCount = -Mathf.RoundToInt(m_mapRectTrans.anchoredPosition.y / 1000 + (startLevel / clipCount));
+		// Number of whole sections between the view and the player's section, above or below it;
+		// each one adds 1.2 s to the return tween, and that duration is also what the method
+		// returns.
+		int moveCount = Mathf.Abs(Mathf.RoundToInt(m_mapRectTrans.anchoredPosition.y / 1000 + (startLevel / clipCount)));
 		Debug.Log(moveCount + "/" + (startLevel / clipCount));
 		if (moveCount != 0)
 		{

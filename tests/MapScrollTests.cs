@@ -22,6 +22,19 @@ namespace Tests
 			NoErrors();
 		}
 
+		[Fact]
+		public void MapSentBackUpToThePlayerFromBelowTakesItsTime()
+		{
+			PlayerPrefs.SetInt("LastLevel", 4);
+			OpenMap(0.1f);
+			Build.Drag(map.scroll.gameObject, map.scroll, 1000);
+			Assert.Equal(0, map.content.anchoredPosition.y, 1);
+			Assert.Equal(1.2f, map.clips.ReBackToPlayerPos(), 3);
+			Engine.RunSeconds(0.6f);
+			Assert.InRange(map.content.anchoredPosition.y, -1599, -1);
+			NoErrors();
+		}
+
 		Image Image(string name) { return map.main.transform.parent.FindChild("GlobalScale").FindChild(name).GetComponent<Image>(); }
 
 		// The finger holds the map at a scroll distance.
@@ -30,6 +43,32 @@ namespace Tests
 			map.scroll.GetComponent<EventTriggerListener>().OnBeginDrag(new UnityEngine.EventSystems.PointerEventData());
 			map.content.anchoredPosition = new Vector2(0, -y);
 			Engine.RunFrames(1);
+		}
+
+		[Fact]
+		public void FlungPastASectionTheNewMiddleLosesTheBendItHadAtTheTop()
+		{
+			OpenMap();
+			var sections = Build.Get<System.Collections.Generic.Dictionary<int, RectTransform>>(map.clips, "m_mapClipLists");
+			ScrollTo(500);
+			RectTransform top = sections[2];
+			Assert.NotEqual(0f, top.pivot.y, 2);
+			ScrollTo(1600);
+			Assert.Same(top, sections[1]);
+			Engine.RunSeconds(0.2f);
+			Assert.Equal(0f, top.pivot.y, 3);
+			NoErrors();
+		}
+
+		[Fact]
+		public void SkyFollowsTheMapWhileItRestsOffTheSnap()
+		{
+			PlayerPrefs.SetInt("LastLevel", 7);
+			OpenMap(0.5f);
+			Assert.Equal(-2000, map.content.anchoredPosition.y, 1);
+			// The sun turns 0.012 degrees a unit of scroll from 160.
+			Assert.Equal(136f, Build.Get<Transform>(map.clips, "SunTrans").localRotation.eulerAngles.z, 1);
+			NoErrors();
 		}
 
 		[Fact]
