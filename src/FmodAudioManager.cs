@@ -136,6 +136,7 @@ public class FmodAudioManager : MonoBehaviour {
 		if (LoopAudios.ContainsKey (AudioName)) 
 		{
 			LoopAudios[AudioName].stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+			LoopAudios[AudioName].release();
 			LoopAudios.Remove(AudioName);
 		}
 		
@@ -147,6 +148,7 @@ public class FmodAudioManager : MonoBehaviour {
 		for(int i=0,m=LoopAudios.Count;i<m;i++)
 		{
 			LoopAudios[keys[i]].stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+			LoopAudios[keys[i]].release();
 			LoopAudios.Remove(keys[i]);
 		}
 	}
@@ -160,6 +162,7 @@ public class FmodAudioManager : MonoBehaviour {
 		// still switch.
 		if (M_GameData.getIsMusicOpen ()) {
 			m_EventInstance_Music.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+			m_EventInstance_Music.release();
 			m_EventInstance_Music=FMODUnity.RuntimeManager.CreateInstance(MusicName);
 			m_EventInstance_Music.start ();
 			CurrentMusic=MusicName;

@@ -262,6 +262,7 @@ public class HeadInMap : MonoBehaviour
             Heart_Full.SetActive(false);
             Heart_Timer.SetActive(true);
             isTimerStart = true;
+            TimeUnit = 0;
             m_time = M_GameData.getTimer();
             m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60).ToString("00");
         }

@@ -440,9 +440,9 @@ public class MapClip : MonoBehaviour
 		}
 		for (int i = 0; i < total; i++)
 		{
-			// The path runs 150 units above the buttons, which keeps it at the height TruckStand
+			// The path runs 160 units above the buttons, which keeps it at the height TruckStand
 			// uses.
-			movePoints[i] += Vector3.up * 150;
+			movePoints[i] += Vector3.up * 160;
 		}
 		m_truckTrans.DOLocalPath(movePoints, (total - 1) * timeUnit, PathType.CatmullRom, PathMode.Full3D, 10)
 			.SetEase(playerMoveCurve)

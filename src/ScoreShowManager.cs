@@ -94,7 +94,8 @@ public class ScoreShowManager : MonoBehaviour {
 						DOTween.To(()=>Timer_,x=>Timer_=x,1,0.35f).OnComplete(()=>
 							{
 								// The object goes back to the pool about 0.92 seconds after the
-								// start, so every tween on it must finish first.
+								// start, while its rise still runs, so that tween is killed first.
+								m_go.transform.DOKill();
 								PoolMaster.GetInstance().DespawnItem(m_transform);
 							}
 						);
