@@ -121,7 +121,7 @@ public class BossManager : MonoBehaviour {
 		// Only the map-8 boss spawns fog, and its events and end are routed through the same
 		// handlers.
 		if (isSkinChange) {
-			GameObject m_Fog = (GameObject)Instantiate (m_BossFog, transform.position, Quaternion.identity);
+			GameObject m_Fog = Instantiate (m_BossFog, transform.position, Quaternion.identity);
 			 m_fogAnimation = m_Fog.GetComponent<SkeletonAnimation >();
 			m_fogAnimation.state.End+=state_End;
 			m_fogAnimation.state.Event+=state_Event;

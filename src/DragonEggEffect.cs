@@ -10,7 +10,7 @@ public class DragonEggEffect : MonoBehaviour {
 	void Start () 
     {
         m_Aniamtion = transform.GetComponent<SkeletonAnimation>();
-        m_Aniamtion.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
+        m_Aniamtion.state.End += state_End;
 	}
 
     void state_End(Spine.AnimationState state, int trackIndex)

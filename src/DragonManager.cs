@@ -15,7 +15,7 @@ public class DragonManager : MonoBehaviour
     {
         m_transform = transform;
         m_Aniamtion = m_transform.GetComponent<SkeletonAnimation>();
-        m_Aniamtion.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
+        m_Aniamtion.state.End += state_End;
     }
 
     void state_End(Spine.AnimationState state, int trackIndex)

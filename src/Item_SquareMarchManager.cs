@@ -14,7 +14,7 @@ public class Item_SquareMarchManager : MonoBehaviour
     {
         m_animation = GetComponent<SkeletonAnimation>();
         m_animation.state.TimeScale = 0;
-        m_animation.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
+        m_animation.state.End += state_End;
     }
 
     void state_End(Spine.AnimationState state, int trackIndex)

@@ -12,8 +12,8 @@ public class LightManager : MonoBehaviour {
 
     void Start () {
         m_animation = GetComponent<SkeletonAnimation>();
-        m_animation.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
-        m_animation.state.Event += new Spine.AnimationState.EventDelegate(state_Event);
+        m_animation.state.End += state_End;
+        m_animation.state.Event += state_Event;
 	}
 
     void state_Event(Spine.AnimationState state, int trackIndex, Spine.Event e)
@@ -51,7 +51,7 @@ public class LightManager : MonoBehaviour {
         }
         m_animation.state.SetAnimation(1, ActionName, false);
         // Adds a second End handler on top of the one from Start, so Destroy can be called twice.
-        m_animation.state.End += new Spine.AnimationState.StartEndDelegate(state_End);
+        m_animation.state.End += state_End;
         // Random speed between 0.45 and 0.55 so several bolts do not play in sync.
         m_animation.timeScale = Random.Range(0.9f, 1.1f) * 0.5f;
     }

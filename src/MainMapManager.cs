@@ -155,7 +155,7 @@ public class MainMapManager : MonoBehaviour
 
         preLevelInMap = M_GameData.getPreLevelInMap(mapIndex);
 
-        GameObject m_lodingCanvas = Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity) as GameObject;
+        GameObject m_lodingCanvas = Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity);
         m_lodingCanvas.GetComponent<LoadingManager>().endLoading();
 
         if (M_Functions.IsTestMod)
@@ -285,7 +285,7 @@ public class MainMapManager : MonoBehaviour
 
     GameObject openSpecailOffer()
     {
-       GameObject m_specialOffer  = Instantiate(SpecialOffer, Vector2.zero, Quaternion.identity) as GameObject;
+       GameObject m_specialOffer  = Instantiate(SpecialOffer, Vector2.zero, Quaternion.identity);
        GameObject Scaler = m_specialOffer.transform.FindChild("Scaler").gameObject;
        Scaler.SetActive(false);
        return m_specialOffer;
@@ -573,7 +573,7 @@ public class MainMapManager : MonoBehaviour
                     yield return new WaitForSeconds(1f);
                 }
             }
-            GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity) as GameObject;
+            GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity);
             m_Popup.GetComponent<PopupManager>().InitLevel(newLevel);
             M_GameData.setTurnNextLevel(false);
             isTurnNext = false;
@@ -645,7 +645,7 @@ public class MainMapManager : MonoBehaviour
             if (isStandPos)
                 time *= 0.8f;
             Vector3 finalPos = HeadInMap.Instance._goldImgTrans.position;
-            GameObject flyGold = GameObject.Instantiate(_giftFlyGold, startPos, Quaternion.identity) as GameObject;
+            GameObject flyGold = GameObject.Instantiate(_giftFlyGold, startPos, Quaternion.identity);
             Vector3[] flyPath = new Vector3[4];
             flyPath[0] = flyGold.transform.position;
 
@@ -781,7 +781,7 @@ public class MainMapManager : MonoBehaviour
         FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_UI_PushButton);
         if (go == TestLevel)
         {
-            GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity) as GameObject;
+            GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity);
             m_Popup.GetComponent<PopupManager>().InitLevel(0);
         }
         else if(go == ScreenShot)
@@ -814,7 +814,7 @@ public class MainMapManager : MonoBehaviour
         FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_UI_PushButton);
         M_GameData.isModGrow = false;
         M_GameData.isChallengeMod = false;
-        GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity) as GameObject;
+        GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity);
         m_Popup.GetComponent<PopupManager>().InitLevel(btn.rwIndex + 1);
     }
 
@@ -837,7 +837,7 @@ public class MainMapManager : MonoBehaviour
         FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_UI_PushButton);
         M_GameData.isModGrow = false;
         M_GameData.isChallengeMod = false;
-        GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity) as GameObject;
+        GameObject m_Popup = GameObject.Instantiate(m_PopupCanvas, Vector2.zero, Quaternion.identity);
         m_Popup.GetComponent<PopupManager>().InitLevel(level);
 
         if (level == 1 && m_guideHand != null)
@@ -845,7 +845,7 @@ public class MainMapManager : MonoBehaviour
             m_guideHand.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "XH2_TC", false);
             // The handler is added on every level-1 click but removes the guide hand only once.
             // The null check makes the repeated calls do nothing.
-            m_guideHand.GetComponent<SkeletonAnimation>().state.Complete += new Spine.AnimationState.CompleteDelegate(state_Complete);
+            m_guideHand.GetComponent<SkeletonAnimation>().state.Complete += state_Complete;
         }
     }
 

@@ -511,19 +511,19 @@ public class MapClip : MonoBehaviour
 			// white.
 			Common_Expand.delayCall(this, () =>
 			{
-				DG.Tweening.ShortcutExtensions46.DOColor(m_rectTransform.GetComponent<Image>(), Color.white, 0.5f);
+				m_rectTransform.GetComponent<Image>().DOColor(Color.white, 0.5f);
 				for (int i = 0; i < 3; i++)
 				{
 					if (Image_Objs_B[i] != null && Image_Objs_B[i].IsActive())
 					{
-						DG.Tweening.ShortcutExtensions46.DOColor(Image_Objs_B[i], Color.white, 0.5f);
+						Image_Objs_B[i].DOColor(Color.white, 0.5f);
 					}
 					if (Image_Objs_S[i] != null && Image_Objs_S[i].IsActive())
 					{
-						DG.Tweening.ShortcutExtensions46.DOColor(Image_Objs_S[i], Color.white, 0.5f);
+						Image_Objs_S[i].DOColor(Color.white, 0.5f);
 					}
 				}
-				ShortcutExtensions46.DOFade(Trans_newCharector.GetComponent<Image>(), 0, 1f);
+				Trans_newCharector.GetComponent<Image>().DOFade(0, 1f);
 			}, 1.2f);
 		}
 	}

@@ -46,7 +46,7 @@ public class PoolMaster : MonoBehaviour
 				return item;
 			}
 		}
-		Transform spawned = ((GameObject)Instantiate(_prefabs[(int)type], pos, rot)).transform;
+		Transform spawned = Instantiate(_prefabs[(int)type], pos, rot).transform;
 		_spawned.Add(spawned);
 		_types[spawned] = type;
 		return spawned;

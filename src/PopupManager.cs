@@ -23,7 +23,7 @@ public class PopupManager : MonoBehaviour
 		if (go == Button_Play)
 		{
 			FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_UI_PushButton);
-			GameObject m_loading = (GameObject)Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity);
+			GameObject m_loading = Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity);
 			LoadingManager m_loadingManager = m_loading.GetComponent<LoadingManager>();
 			m_loadingManager.m_popupManager = this;
 			m_loadingManager.startLoading(M_LoadingSence.LoadingFromMap, -1);

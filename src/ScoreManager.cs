@@ -17,6 +17,6 @@ public class ScoreManager : MonoBehaviour
 	/// </summary>
 	public GameObject LightingAUIStar(Vector3 pos, Quaternion rot)
 	{
-		return (GameObject)Instantiate(m_StarLight, pos, rot);
+		return Instantiate(m_StarLight, pos, rot);
 	}
 }

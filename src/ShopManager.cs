@@ -20,7 +20,7 @@ public class ShopManager : MonoBehaviour
 	{
 		if (go == Button_RemoveAds)
 		{
-			GameObject m_popup = (GameObject)Instantiate(m_RemoveAds, Vector2.zero, Quaternion.identity);
+			GameObject m_popup = Instantiate(m_RemoveAds, Vector2.zero, Quaternion.identity);
 			m_popup.GetComponent<RemoveAds>().SetShopManager(this);
 		}
 	}

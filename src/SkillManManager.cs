@@ -101,8 +101,8 @@ public class SkillManManager : MonoBehaviour
         RefreshCollections();
         // Handlers are added on every call, so calling InitSkill twice makes each animation end
         // and each event run its handler twice.
-        m_Anim_SkillMan.state.Event += new Spine.AnimationState.EventDelegate(state_Event);
-        m_Anim_SkillMan.state.Complete += new Spine.AnimationState.CompleteDelegate(state_Complete);
+        m_Anim_SkillMan.state.Event += state_Event;
+        m_Anim_SkillMan.state.Complete += state_Complete;
         // Freezes the character until the delayed entrance below; the entrance sets TimeScale back
         // to 1.
         m_Anim_SkillMan.state.TimeScale = 0;

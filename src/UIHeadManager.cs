@@ -277,7 +277,7 @@ public class UIHeadManager : MonoBehaviour
 					// Maps score onto the usable bar range 0.04 to 0.96. For example, with
 					// m_maxScore 3000 and a score of 1500: 0.5 * 0.92 + 0.04 = 0.5. Scores above
 					// m_maxScore pin the bar at 0.96.
-					m_NewFillAmount = ((float)newScores * 1f / m_maxScore) * (m_GrayFillAmountMax - m_GrayFillAmountMin) + m_GrayFillAmountMin;
+					m_NewFillAmount = (newScores * 1f / m_maxScore) * (m_GrayFillAmountMax - m_GrayFillAmountMin) + m_GrayFillAmountMin;
 				}
 				m_fillChange = m_NewFillAmount - m_GrayFillAmount;
 			}
@@ -288,7 +288,7 @@ public class UIHeadManager : MonoBehaviour
 	{
 		// Stars light in order. Recursion lets one big score jump light several stars in a single
 		// call. lightStar < 3 is checked first, so m_StartPos is never read out of range.
-		if (lightStar < 3 && ((float)newScores * 1f / m_maxScore) >= 1 - m_StartPos[lightStar])
+		if (lightStar < 3 && (newScores * 1f / m_maxScore) >= 1 - m_StartPos[lightStar])
 		{
 			FmodAudioManager.Instance.PlayAudio(FmodAudioManager.Audio_collect_star);
 			StartCoroutine(lightingAStar(lightStar));
