@@ -73,10 +73,8 @@ public class GoldPack : MonoBehaviour {
 	{
 		while(timeLeft>0)
 		{
-			timerStr = string.Empty;
 			Minutes = timeLeft / 60;
 			Seconds = timeLeft % 60;
-			if(Minutes < 10) timerStr = "0";
 			timerStr = (Minutes<10?"0":string.Empty) + Minutes.ToString() + ":" + (Seconds<10?"0":string.Empty) + Seconds.ToString();
 			m_Timer.text = timerStr;
 			yield return new WaitForSeconds(1);
@@ -108,11 +106,9 @@ public class GoldPack : MonoBehaviour {
 			// The remaining time comes from saved game data every frame, so the in-game countdown
 			// does not depend on this object.
 			timeLeft = M_GameData.GetGoldPackLeftTime();
-			timerStr = string.Empty;
 			Minutes = timeLeft / 60;
 			Seconds = timeLeft % 60;
 			// e.g. 125 s gives 02:05; minutes are not wrapped, so 6000 s shows 100:00.
-			if(Minutes < 10) timerStr = "0";
 			timerStr = (Minutes<10?"0":string.Empty) + Minutes.ToString() + ":" + (Seconds<10?"0":string.Empty) + Seconds.ToString();
 			m_Timer.text = timerStr;
 			// isTimeOut is set first so the expiry clip and fade start only once.

@@ -284,17 +284,11 @@ public class HeadInMap : MonoBehaviour
     {
         SpecialOfferButton.SetActive(false);
 
-        bool flag = true;
-
         // The button is shown in test mode or when the cheap offer flag is set. Each call adds the
         // listener again, assigning the same handler.
         if (M_Functions.IsTestMod || M_GameData.rwHasCheapOffer) {
             SpecialOfferButton.SetActive(true);
-            flag = false;
             addListener(SpecialOfferButton);
-        }
-
-        if (flag) {
         }
     }
 

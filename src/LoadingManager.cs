@@ -291,9 +291,6 @@ public class LoadingManager : MonoBehaviour {
 	/// </summary>
 	public void endLoading()
 	{
-		// A local that hides the m_animation field; the code below goes through skeletonAni
-		// instead.
-		SkeletonAnimation m_animation = transform.FindChild("Scaler").FindChild("Loading").GetComponent<SkeletonAnimation>();
 		m_LoadingGuideText = transform.FindChild("Scaler").FindChild("Text_Guide").GetComponent<Text>();
 		switch(M_GameData.GetLoadingIndex())
 		{

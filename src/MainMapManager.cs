@@ -149,7 +149,7 @@ public class MainMapManager : MonoBehaviour
         isTurnNext = M_GameData.getTurnNextLevel();
         mapIndex = M_GameData.getMapIndex();
 
-        System.Collections.ArrayList MapLevels = M_GameData.ReadMapLevels((M_FightMaps)mapIndex);
+        M_GameData.ReadMapLevels((M_FightMaps)mapIndex);
 
         CheckGoldPack();
 

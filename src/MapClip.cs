@@ -413,7 +413,6 @@ public class MapClip : MonoBehaviour
 		Vector3[] movePoints = new Vector3[total];
 		int t1 = total;
 		int t2 = 0;
-		int t3 = endIndex;
 		int t4 = startIndex;
 		// A negative start adds an entry point 600 units before the first button in slot 0, and
 		// the button points shift by one.
@@ -423,7 +422,7 @@ public class MapClip : MonoBehaviour
 			t2 = 1;
 			movePoints[0] = new Vector3(Level_Trans[0].position.x + (1 - M_Functions.BoolToInt(directionRight) * 2) * 600 / transform.localScale.x, Level_Trans[0].position.y) - parentPos;
 		}
-		if (t3 < 0)
+		if (endIndex < 0)
 		{
 			t1--;
 			Debug.Log(movePoints.Length);

@@ -197,7 +197,6 @@ public class MapClipsManager : MonoBehaviour
 			m_mapRectTrans.anchoredPosition = new Vector2(0, 0);
 			for (int i = 0; i < clipCount; i++)
 			{
-				var clip = m_mapClipLists[i];
 				m_mapClipLists[i].GetComponent<MapClip>().RefreshMapClip(false);
 			}
 		}

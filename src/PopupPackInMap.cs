@@ -43,7 +43,6 @@ public class PopupPackInMap : MonoBehaviour
         _popPack = pack;
         _giftInPack = _popPack.getGiftList();
         m_transform = transform.FindChild("Scaler").FindChild("Scaler");
-        Transform Background_Level = m_transform.FindChild("Background_Level");
 
         m_mapsManager = m_manager;
         Button_Close = m_transform.FindChild("Background_Level").FindChild("Button_Close").gameObject;

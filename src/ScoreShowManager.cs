@@ -80,7 +80,6 @@ public class ScoreShowManager : MonoBehaviour {
 		m_go.transform.DOScale(0.2f,0.2f).From().SetEase(Ease.OutExpo);
 		m_go.transform.DOLocalMoveY(20f,0.2f).SetEase(Ease.OutExpo);
 
-		Timer_ = 0f;
 		// Timer_ is a dummy value; these tweens only serve as delays, 0.22s, then 0.35s, then
 		// 0.35s.
 		DOTween.To(()=>Timer_,x=>Timer_=x,1,0.22f).OnComplete(()=>
