@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class AnimationPlay : MonoBehaviour
 {
-    Transform m_tranform;
+    Transform m_transform;
     Transform m_NormalTransform;
     LevelManager m_levelManager;
 
     void Start()
     {
-        m_tranform = transform;
+        m_transform = transform;
         m_levelManager = LevelManager.Instance;
     }
 
@@ -17,7 +17,7 @@ public class AnimationPlay : MonoBehaviour
     /// </summary>
     void OnMouseDown()
     {
-        Vector2 m_currentColIndex = m_tranform.parent.localPosition;
+        Vector2 m_currentColIndex = m_transform.parent.localPosition;
 
         if (m_levelManager.isGuiding)
         {
@@ -36,7 +36,7 @@ public class AnimationPlay : MonoBehaviour
 
     void OnMouseUp()
     {
-        Vector2 m_currentColIndex = m_tranform.parent.localPosition;
+        Vector2 m_currentColIndex = m_transform.parent.localPosition;
 
         if (m_levelManager.isGuiding)
         {

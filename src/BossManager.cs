@@ -21,20 +21,20 @@ public class BossManager : MonoBehaviour {
 	bool isHurting;
 	void Start () {
 
-		int m_i = M_Functions.GetMapIndexFromLevel(M_GameData.getMapLevel ());
+		int m_skinIndex = M_Functions.GetMapIndexFromLevel(M_GameData.getMapLevel ());
 		m_animation = GetComponent<SkeletonAnimation >();
 		// Map indices 5 and 6 use each other's skins; map 8 starts on skin 1 and switches to ZJ_8
 		// later, on the "BOSS" event.
-		if (m_i == 5) {
-			m_i = 6;
-		}else if (m_i == 6) {
-			m_i = 5;
+		if (m_skinIndex == 5) {
+			m_skinIndex = 6;
+		}else if (m_skinIndex == 6) {
+			m_skinIndex = 5;
 		}
-		if (m_i == 8) {
+		if (m_skinIndex == 8) {
 			isSkinChange=true;
-			m_i = 1;
+			m_skinIndex = 1;
 		}
-		m_animation.skeleton.SetSkin ("ZJ_"+m_i);
+		m_animation.skeleton.SetSkin ("ZJ_"+m_skinIndex);
 		// Resets slot attachments so parts from the previous skin do not stay visible.
 		m_animation.skeleton.SetSlotsToSetupPose ();
 		m_animation.state.Event+=state_Event;

@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class CanvasAdjust : MonoBehaviour {
 
-	private Canvas m_camvas;
+	private Canvas m_canvas;
 	private Transform m_Scaler2;
 	private Transform m_Scaler;
 	void Start () {
-		m_camvas = GetComponent<Canvas>();
+		m_canvas = GetComponent<Canvas>();
 		// Switches to camera space so the canvas is drawn by the main camera and follows its
 		// orthographic size.
-		m_camvas.renderMode = RenderMode.ScreenSpaceCamera ;
-		m_camvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas.renderMode = RenderMode.ScreenSpaceCamera ;
+		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
 		try {
 
 			m_Scaler = transform.FindChild ("Scaler");

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class CanvasAdjust2 : MonoBehaviour {
 
-	private Canvas m_camvas;
+	private Canvas m_canvas;
 	private Transform m_Scaler;
 	void Start () {
-		m_camvas = GetComponent<Canvas>();
-		m_camvas.renderMode = RenderMode.ScreenSpaceCamera ;
-		m_camvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas = GetComponent<Canvas>();
+		m_canvas.renderMode = RenderMode.ScreenSpaceCamera ;
+		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
 		try {
 			m_Scaler = transform.FindChild ("Scaler");
 		} catch {

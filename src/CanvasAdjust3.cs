@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class CanvasAdjust3 : MonoBehaviour {
 
-	private Canvas m_camvas;
+	private Canvas m_canvas;
 	void Start () {
-		m_camvas = GetComponent<Canvas>();
+		m_canvas = GetComponent<Canvas>();
 		// World space places the canvas in the scene, and the camera is still set as its event
 		// camera.
-		m_camvas.renderMode = RenderMode.WorldSpace ;
-		m_camvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas.renderMode = RenderMode.WorldSpace ;
+		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
 
 	}
 	

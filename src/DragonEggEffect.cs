@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class DragonEggEffect : MonoBehaviour {
 
-    SkeletonAnimation m_Aniamtion;
+    SkeletonAnimation m_Animation;
 
 	void Start () 
     {
-        m_Aniamtion = transform.GetComponent<SkeletonAnimation>();
-        m_Aniamtion.state.End += state_End;
+        m_Animation = transform.GetComponent<SkeletonAnimation>();
+        m_Animation.state.End += state_End;
 	}
 
     void state_End(Spine.AnimationState state, int trackIndex)

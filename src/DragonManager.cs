@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DragonManager : MonoBehaviour
 {
-    SkeletonAnimation m_Aniamtion;
+    SkeletonAnimation m_Animation;
     Transform m_transform;
 
     /// <summary>
@@ -14,8 +14,8 @@ public class DragonManager : MonoBehaviour
     void Start()
     {
         m_transform = transform;
-        m_Aniamtion = m_transform.GetComponent<SkeletonAnimation>();
-        m_Aniamtion.state.End += state_End;
+        m_Animation = m_transform.GetComponent<SkeletonAnimation>();
+        m_Animation.state.End += state_End;
     }
 
     void state_End(Spine.AnimationState state, int trackIndex)
@@ -30,12 +30,12 @@ public class DragonManager : MonoBehaviour
 
     public void ShowDragon()
     {
-        m_Aniamtion.state.SetAnimation(AnimIndex++, "LD_XH", true);
+        m_Animation.state.SetAnimation(AnimIndex++, "LD_XH", true);
     }
 
     public void DragonCollect()
     {
-        m_Aniamtion.state.SetAnimation(AnimIndex++, "baoza_2", false);
+        m_Animation.state.SetAnimation(AnimIndex++, "baoza_2", false);
     }
 
     public void EggBreak(Vector3 m_pos)

@@ -65,13 +65,13 @@ public class HeadInMap : MonoBehaviour
     private Color m_Color_Msg_Table_N = new Color(123.0f / 255.0f, 43.0f / 255.0f, 120.0f / 255.0f);
     private Color m_Color_Button_P = new Color(92.0f / 255.0f, 54.0f / 255.0f, 180.0f / 255.0f);
     private Color m_Color_Button_N = new Color(52.0f / 255.0f, 47.0f / 255.0f, 105.0f / 255.0f);
-    private bool isMessegeButtonActive = true;
+    private bool isMessageButtonActive = true;
     private Vector2 m_origMsgButtonPos;
     private Vector2 m_origClgButtonPos;
 
 
     private Text m_Text_Locked;
-    private Text m_Text_LockedDiscribe;
+    private Text m_Text_LockedDescribe;
     private Text m_Text_Msg_Count;
     private Text m_TitleName;
     private int LockState;
@@ -153,7 +153,7 @@ public class HeadInMap : MonoBehaviour
         m_Text_Msg_Count = m_Msg_Count.transform.FindChild("Text").GetComponent<Text>();
         m_LockedButton = m_Panel_Message.FindChild("LockedButton").gameObject;
         m_Text_Locked = m_LockedButton.transform.FindChild("Text_Locked").GetComponent<Text>();
-        m_Text_LockedDiscribe = m_Panel_Message.FindChild("Text_LockedDiscribe").GetComponent<Text>();
+        m_Text_LockedDescribe = m_Panel_Message.FindChild("Text_LockedDiscribe").GetComponent<Text>();
         addListener(m_Curtain);
         checkTime();
         RefreshSpecialOffer();
@@ -353,12 +353,12 @@ public class HeadInMap : MonoBehaviour
         PanelMoveIn();
         m_Panel_College.gameObject.SetActive(false);
         m_TitleName.text = "MESSAGE";
-        setMessegeButtonActive(true);
+        setMessageButtonActive(true);
         m_Msg_Count.GetComponent<Image>().color = m_Color_Msg_Table_P;
         m_Text_Msg_Count.color = m_Color_Msg_Count_P;
         m_Text_Locked.text = M_Functions.Text_ConnectFacebook;
         m_LockedButton.SetActive(true);
-        m_Text_LockedDiscribe.gameObject.SetActive(false);
+        m_Text_LockedDescribe.gameObject.SetActive(false);
     }
 
     private void PanelMoveIn()
@@ -380,19 +380,19 @@ public class HeadInMap : MonoBehaviour
         m_Curtain.SetActive(false);
         m_Shadow.SetActive(false);
         m_Panels.SetActive(false);
-        setMessegeButtonActive(true);
+        setMessageButtonActive(true);
         _isPanelIn = false;
     }
 
-    private void setMessegeButtonActive(bool TorF)
+    private void setMessageButtonActive(bool TorF)
     {
         // The early return keeps the 50-unit shift from building up across repeated calls with the
         // same value.
-        if (isMessegeButtonActive == TorF) {
+        if (isMessageButtonActive == TorF) {
             return;
         }
 
-        isMessegeButtonActive = TorF;
+        isMessageButtonActive = TorF;
 
         if (TorF) {
 

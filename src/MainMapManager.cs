@@ -29,7 +29,7 @@ public class MainMapManager : MonoBehaviour
     float waitToTurnNext = 5f;
 
     Color m_PositiveColor_star = new Color(1f, 1f, 1f, 1f);
-    Color m_NegativeCilor_star = new Color(0.21568628f, 0.14509805f, 0.7490196f, 0.47843137f);
+    Color m_NegativeColor_star = new Color(0.21568628f, 0.14509805f, 0.7490196f, 0.47843137f);
     Color m_PositiveColor_image = new Color(0.70980394f, 0.0627451f, 0.827451f, 1f);
     Color m_PositiveColor_text = new Color(0.7529412f, 1f, 0f, 1f);
     Color m_NegativeColor_image = new Color(0.08235294f, 0.6f, 0.70980394f, 0.7f);
@@ -155,8 +155,8 @@ public class MainMapManager : MonoBehaviour
 
         preLevelInMap = M_GameData.getPreLevelInMap(mapIndex);
 
-        GameObject m_lodingCanvas = Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity);
-        m_lodingCanvas.GetComponent<LoadingManager>().endLoading();
+        GameObject m_loadingCanvas = Instantiate(MapSource.Instance.m_LoadingCanvas, Vector2.zero, Quaternion.identity);
+        m_loadingCanvas.GetComponent<LoadingManager>().endLoading();
 
         if (M_Functions.IsTestMod)
             addListener(TestLevel);
@@ -283,7 +283,7 @@ public class MainMapManager : MonoBehaviour
     }
 
 
-    GameObject openSpecailOffer()
+    GameObject openSpecialOffer()
     {
        GameObject m_specialOffer  = Instantiate(SpecialOffer, Vector2.zero, Quaternion.identity);
        GameObject Scaler = m_specialOffer.transform.FindChild("Scaler").gameObject;
@@ -533,7 +533,7 @@ public class MainMapManager : MonoBehaviour
             }
             else if (newLevel == Vals.Inst._spOfferLevel)
             {
-                GameObject uiObj = openSpecailOffer();
+                GameObject uiObj = openSpecialOffer();
                 // This uses Unity's overloaded null check, so the loop resumes once the offer
                 // object is destroyed by its own close logic.
                 while (uiObj != null)

@@ -330,10 +330,10 @@ public class MapClip : MonoBehaviour
 	}
 
 
-	Quaternion getRotation(int level)
+	Quaternion getRotation(int index)
 	{
 		Vector2 v = Vector2.zero;
-		switch (level)
+		switch (index)
 		{
 			case 0:
 				v = Level_Trans[1].position - Level_Trans[0].position;
@@ -344,12 +344,12 @@ public class MapClip : MonoBehaviour
 			case 2:
 				v = Level_Trans[1].position - Level_Trans[2].position;
 				break;
-		} return Quaternion.Euler(0, 180 * M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x), Mathf.Atan(v.y / (v.x * (2 - level % 2))) / Mathf.PI * 180 * (1 - M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x) * 2));
+		} return Quaternion.Euler(0, 180 * M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x), Mathf.Atan(v.y / (v.x * (2 - index % 2))) / Mathf.PI * 180 * (1 - M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x) * 2));
 	}
-	Vector3 getTruckMoveRotation(int level)
+	Vector3 getTruckMoveRotation(int index)
 	{
 		Vector2 v = Vector2.zero;
-		switch (level)
+		switch (index)
 		{
 			case 0:
 				v = Level_Trans[1].position - Level_Trans[0].position;
@@ -365,7 +365,7 @@ public class MapClip : MonoBehaviour
 				v = Level_Trans[2].position - Level_Trans[1].position;
 				v = new Vector3(v.x, v.y * 0.5f);
 				break;
-		} return new Vector3(0, 180 * M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x), Mathf.Atan(v.y / (v.x * (2 - level % 2))) / Mathf.PI * 180 * (1 - M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x) * 2));
+		} return new Vector3(0, 180 * M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x), Mathf.Atan(v.y / (v.x * (2 - index % 2))) / Mathf.PI * 180 * (1 - M_Functions.BoolToInt(Level_Trans[1].position.x > Level_Trans[0].position.x) * 2));
 	}
 
 	public void TruckStand(int index, bool isNew = false)
@@ -411,31 +411,31 @@ public class MapClip : MonoBehaviour
 		if (total <= 0)
 			total = 4 - startIndex;
 		Vector3[] movePoints = new Vector3[total];
-		int t1 = total;
-		int t2 = 0;
-		int t4 = startIndex;
+		int pointsBeforeExit = total;
+		int firstButtonPoint = 0;
+		int startSlot = startIndex;
 		// A negative start adds an entry point 600 units before the first button in slot 0, and
 		// the button points shift by one.
-		if (t4 < 0)
+		if (startSlot < 0)
 		{
-			t4 = 0;
-			t2 = 1;
+			startSlot = 0;
+			firstButtonPoint = 1;
 			movePoints[0] = new Vector3(Level_Trans[0].position.x + (1 - M_Functions.BoolToInt(directionRight) * 2) * 600 / transform.localScale.x, Level_Trans[0].position.y) - parentPos;
 		}
 		if (endIndex < 0)
 		{
-			t1--;
+			pointsBeforeExit--;
 			Debug.Log(movePoints.Length);
 			movePoints[total - 1] = new Vector3(Level_Trans[2].position.x + (M_Functions.BoolToInt(directionRight) * 2 - 1) * 600 / transform.localScale.x, Level_Trans[2].position.y, Level_Trans[2].position.z) - parentPos;
 			m_truckTrans.DOBlendableLocalRotateBy(getTruckMoveRotation(3), timeUnit * (total - 1), RotateMode.Fast);
 		}
-		for (int i = t2; i < t1 - t4; i++)
+		for (int i = firstButtonPoint; i < pointsBeforeExit - startSlot; i++)
 		{
 			// Each button point gets a rotation tween timed to when the truck reaches that point.
 			// The tweens are blendable, so they add to each other rather than replace.
-			movePoints[i] = Level_Trans[i - t2 + t4].position - parentPos;
+			movePoints[i] = Level_Trans[i - firstButtonPoint + startSlot].position - parentPos;
 			if (i > 0)
-				m_truckTrans.DOBlendableLocalRotateBy(getTruckMoveRotation(i - t2 + t4), timeUnit * i, RotateMode.Fast);
+				m_truckTrans.DOBlendableLocalRotateBy(getTruckMoveRotation(i - firstButtonPoint + startSlot), timeUnit * i, RotateMode.Fast);
 		}
 		for (int i = 0; i < total; i++)
 		{

@@ -41,7 +41,7 @@ public class MapClipsManager : MonoBehaviour
 	RectTransform[] cloudClips;
 
 	//修饰云层随机角度
-	float cloutOffsetAngleZ;
+	float cloudOffsetAngleZ;
 
 	/// <summary>
 	/// Keys 0..clipCount-1 are the visible sections bottom to top; key clipCount is a spare slot
@@ -258,7 +258,7 @@ public class MapClipsManager : MonoBehaviour
 
 		#region 震动云层
 		Vector3 rotate = Vector3.zero;
-		cloutOffsetAngleZ = UnityEngine.Random.Range(-15, 15);
+		cloudOffsetAngleZ = UnityEngine.Random.Range(-15, 15);
 		for (int i = 0, length = cloudClips.Length; i < length; i++)
 		{
 			// About 30 percent of the clouds are hidden, and the rest get a random pivot and tilt
@@ -456,7 +456,7 @@ public class MapClipsManager : MonoBehaviour
 		#region 云层旋转控制
 		// Cloud, sun and moon turn at different rates per scroll unit, which gives a parallax
 		// effect; the sun starts offset by 160 degrees.
-		CloudTrans.localRotation = Quaternion.Euler(0, 0, -posY / 30 + cloutOffsetAngleZ);
+		CloudTrans.localRotation = Quaternion.Euler(0, 0, -posY / 30 + cloudOffsetAngleZ);
 		SunTrans.localRotation = Quaternion.Euler(0, 0, -posY * 0.012f + 160);
 		MoonTrans.localRotation = Quaternion.Euler(0, 0, -posY * 0.006f);
 

@@ -133,13 +133,13 @@ public class SkillManManager : MonoBehaviour
 
         // Aspect ratio is capped at 0.62; the scale is the inverse ratio times 1080/1920, e.g. a
         // 1080x1920 screen gives 0.5625 and scale 1.0, and wider screens stop at about 0.907.
-        float scaler = 1.0f * Screen.width / Screen.height;
-        if (scaler > 0.62f)
+        float aspect = 1.0f * Screen.width / Screen.height;
+        if (aspect > 0.62f)
         {
-            scaler = 0.62f;
+            aspect = 0.62f;
         }
 
-        m_scaler.localScale = Vector2.one / scaler * 1080 / 1920;
+        m_scaler.localScale = Vector2.one / aspect * 1080 / 1920;
     }
 
     /// <summary>

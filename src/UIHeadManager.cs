@@ -63,7 +63,7 @@ public class UIHeadManager : MonoBehaviour
 	private Image m_Image_SkillCollections_N;
 	private Image m_Image_SkillType;
 	private Image m_Image_SkillCollections;
-	private GameObject m_skillColletion;
+	private GameObject m_skillCollection;
 	private int m_skillCount = 0;
 	/// <summary>
 	/// Default charge needed until SetCollegeSkill sets it from the skill.
@@ -128,8 +128,8 @@ public class UIHeadManager : MonoBehaviour
 		m_CollegeSkillPart = m_transform.FindChild("CollegeSkill").gameObject;
 		m_Image_SkillMan = m_CollegeSkillPart.transform.FindChild("HeadImg").GetComponent<Image>();
 		m_Text_SkillCollections = m_CollegeSkillPart.transform.FindChild("Collections").GetComponent<Text>();
-		m_skillColletion = m_CollegeSkillPart.transform.FindChild("Image_Collection").gameObject;
-		m_Image_SkillCollections = m_skillColletion.GetComponent<Image>();
+		m_skillCollection = m_CollegeSkillPart.transform.FindChild("Image_Collection").gameObject;
+		m_Image_SkillCollections = m_skillCollection.GetComponent<Image>();
 		addListener(m_CollegeSkillPart);
 		m_Image_SkillType = m_CollegeSkillPart.transform.FindChild("SkillType").FindChild("SkillType_Image").GetComponent<Image>();
 
@@ -690,9 +690,9 @@ public class UIHeadManager : MonoBehaviour
 		RefreshCollections();
 		// Snaps to 0.55 and kills any running tween before the new punch, so repeated adds restart
 		// from the same size.
-		m_skillColletion.transform.localScale = Vector2.one * 0.55f;
-		m_skillColletion.transform.DOKill();
-		StartCoroutine(PunchScale(m_skillColletion));
+		m_skillCollection.transform.localScale = Vector2.one * 0.55f;
+		m_skillCollection.transform.DOKill();
+		StartCoroutine(PunchScale(m_skillCollection));
 	}
 
 	public void SetCollegeCollectionFull()
@@ -831,10 +831,10 @@ public class UIHeadManager : MonoBehaviour
 		float nowRight = m_collectionGroup.padding.right;
 		// Speed is 200 / 0.4 = 500 px/s. The sign is negative when spreading, since padding then
 		// shrinks.
-		float temp = -(M_Functions.BoolToInt(IsSpread) * 2 - 1) * 200 / 0.4f;
+		float speed = -(M_Functions.BoolToInt(IsSpread) * 2 - 1) * 200 / 0.4f;
 		while (IsSpread ? nowRight > finalRight : nowRight < finalRight)
 		{
-			nowRight += temp * Time.deltaTime;
+			nowRight += speed * Time.deltaTime;
 			// Only spreading is clamped to the target. Collapsing stops on the first frame past
 			// it.
 			if (IsSpread && nowRight < finalRight)
