@@ -59,7 +59,7 @@ public class GoldPack : MonoBehaviour {
 	/// <summary>
 	/// Default of one hour less a second, shown as 59:59.
 	/// </summary>
-	int timeLeft = 1 * 60 * 60 - 1;
+	int timeLeft = M_GameData.GoldPackTime - 1;
 	/// <summary>
 	/// Setting the time also re-arms the countdown, lines the timer text up with the pack's sorting
 	/// order and moves it 0.5 forward in z; each set adds another 0.5.

@@ -25,7 +25,7 @@ public class HeadInMap : MonoBehaviour
     private Text m_Gold;
     private Text m_Timer;
     private float m_timeStamp;
-    private float m_time = 1800;
+    private float m_time = M_GameData.HeartTime;
     private int TimeUnit;
 
     private bool isTimerStart = true;
@@ -78,7 +78,7 @@ public class HeadInMap : MonoBehaviour
 
     private ArrayList m_MessagesManagers = new ArrayList();
 
-    private Image[] image_hearts = new Image[5];
+    private Image[] image_hearts = new Image[M_GameData.MaxHeart];
 
     private float Scale;
     private int Index_Anim;
@@ -103,7 +103,7 @@ public class HeadInMap : MonoBehaviour
         ///////////////////////
         /// Hearts UI 
         ///////////////////////
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < M_GameData.MaxHeart; i++) {
             // Expects children "Image0" to "Image4" under hearts. The five slots must match the
             // five hearts ShowHeart fills in.
             image_hearts[i] = hearts.transform.FindChild("Image" + i).GetComponent<Image>();
@@ -175,7 +175,7 @@ public class HeadInMap : MonoBehaviour
             // checkTime rereads the real state, so the local timer never drifts for long.
             m_time -= Time.deltaTime;
             if (m_time < 0) {
-                m_time = 1800;
+                m_time = M_GameData.HeartTime;
                 checkTime();
             }
 
@@ -253,7 +253,7 @@ public class HeadInMap : MonoBehaviour
 
         // At 5 hearts the countdown stops and "full" is shown. Otherwise m_time takes the time to
         // the next heart.
-        if (ShowHeartNum == 5) {
+        if (ShowHeartNum == M_GameData.MaxHeart) {
             Heart_Timer.SetActive(false);
             Heart_Full.SetActive(true);
             isTimerStart = false;
@@ -267,7 +267,7 @@ public class HeadInMap : MonoBehaviour
             m_Timer.text = ((int)m_time / 60).ToString() + ":" + ((int)m_time % 60).ToString("00");
         }
 
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < M_GameData.MaxHeart; i++) {
             // Slots at index ShowHeartNum and above get sprite 1, the rest sprite 0. For example,
             // 3 hearts gives full, full, full, empty, empty.
             image_hearts[i].sprite = sprite_hearts[M_Functions.BoolToInt(i >= ShowHeartNum)];

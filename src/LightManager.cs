@@ -21,7 +21,7 @@ public class LightManager : MonoBehaviour {
         if (e.ToString() == "launch")
         {
             // Both the harvest variant and the plain bolt run the explosion as a coroutine.
-            if (state.GetCurrent(trackIndex).ToString() == "jiesuan_shandian")
+            if (state.GetCurrent(trackIndex).ToString() == M_Functions.AniamtionAction.harvestLightning)
             {
                 StartCoroutine(M_GamePlay.Instance.resetFiveMarchExplosionItems(index, m_LightingTargetPos, true));
             }

@@ -157,7 +157,7 @@ public class LoadingManager : MonoBehaviour {
         }
 		else if(LevelManager.Instance != null)
 		{
-			LevelManager.Instance.glbScaleAni(1,0.7f,duration > 1f ? 1f : duration);
+			LevelManager.Instance.glbScaleAni(1,Vals.Inst._changeSceneAniScale,duration > 1f ? 1f : duration);
 		}
 		StartCoroutine(coFadeImgAndText(0,1,duration));
 
@@ -190,7 +190,7 @@ public class LoadingManager : MonoBehaviour {
         }
 		else if(LevelManager.Instance != null)
 		{
-			LevelManager.Instance.glbScaleAni(1,0.7f,duration > 1f ? 1f : duration);
+			LevelManager.Instance.glbScaleAni(1,Vals.Inst._changeSceneAniScale,duration > 1f ? 1f : duration);
 		}
         StartCoroutine(coFadeImgAndText(0,1,duration));
 

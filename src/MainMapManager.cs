@@ -212,7 +212,7 @@ public class MainMapManager : MonoBehaviour
             // A pack counts as new when no start time is saved, when it started at the current
             // timestamp, or when a freshly opened level is the first of a 30-level block
             // ((lastLevel-1) % 30 == 0, e.g. 31). New packs get a 0.5 s scale-in.
-            if (PlayerPrefs.GetString("GoldPackStartTime", "0") == "0" || PlayerPrefs.GetString("GoldPackStartTime", "0") == M_Functions.GetTimeStamp() || ((M_GameData.getLastLevel()-1) % 30 == 0 && M_GameData.getIsOpenNewLevel()))
+            if (PlayerPrefs.GetString("GoldPackStartTime", "0") == "0" || PlayerPrefs.GetString("GoldPackStartTime", "0") == M_Functions.GetTimeStamp() || ((M_GameData.getLastLevel()-1) % _cloudSegLen == 0 && M_GameData.getIsOpenNewLevel()))
             {
                 isNewPack = true;
                 delayTime = 0.5f;
