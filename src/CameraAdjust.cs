@@ -5,8 +5,8 @@ public class CameraAdjust : MonoBehaviour {
 		float m_ratio = Screen.width * 1.0f / Screen.height;
 		// Scales the camera to a 9:16 reference (0.5625); above a 0.62 ratio the view widens again
 		// in proportion.
-		Camera.main.GetComponent<Camera>().orthographicSize /= m_ratio / 0.5625f;
+		Camera.main.orthographicSize /= m_ratio / 0.5625f;
 		if(m_ratio>0.62f)
-			Camera.main.GetComponent<Camera>().orthographicSize*=m_ratio/0.62f;
+			Camera.main.orthographicSize*=m_ratio/0.62f;
 	}
 }

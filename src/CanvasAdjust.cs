@@ -10,7 +10,7 @@ public class CanvasAdjust : MonoBehaviour {
 		// Switches to camera space so the canvas is drawn by the main camera and follows its
 		// orthographic size.
 		m_canvas.renderMode = RenderMode.ScreenSpaceCamera ;
-		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas.worldCamera = Camera.main;
 		try {
 
 			m_Scaler = transform.FindChild ("Scaler");

@@ -7,7 +7,7 @@ public class CanvasAdjust2 : MonoBehaviour {
 	void Start () {
 		m_canvas = GetComponent<Canvas>();
 		m_canvas.renderMode = RenderMode.ScreenSpaceCamera ;
-		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas.worldCamera = Camera.main;
 		try {
 			m_Scaler = transform.FindChild ("Scaler");
 		} catch {

@@ -8,7 +8,7 @@ public class CanvasAdjust3 : MonoBehaviour {
 		// World space places the canvas in the scene, and the camera is still set as its event
 		// camera.
 		m_canvas.renderMode = RenderMode.WorldSpace ;
-		m_canvas.worldCamera = Camera.main.GetComponent<Camera> ();
+		m_canvas.worldCamera = Camera.main;
 
 	}
 	

@@ -603,7 +603,7 @@ public class MainMapManager : MonoBehaviour
                 count = M_Functions.RandomInt(10) + 15;
                 goldAdd = 2;
                  // OffsetGold is still 0 here, so the reported bonus is count * 2, between 30 and
-                 // 48 gold for the 15 to 34 coins.
+                 // 48 gold for the 15 to 24 coins.
                  Glb<Aux_UnityAndroid>.Inst.umengBonus_Gold(Aux_UnityAndroid.BonusID_Gold_GoldPack, count * goldAdd - OffsetGold);
                 break;
             case GoldFlyType.Ads_Gold:
@@ -723,7 +723,7 @@ public class MainMapManager : MonoBehaviour
              {
                  if ((M_VungleAds)m_PackAdsID[i] == m_adsID)
                  {
-                     Debug.Log((GameObject)m_PackGameObjects[i]);
+                     Debug.Log(m_PackGameObjects[i]);
                      ((GameObject)m_PackGameObjects[i]).transform.FindChild("Pack").GetComponent<PackInMap>().ClosePack();
                      m_PackGameObjects.RemoveAt(i);
                      m_PackAdsID.RemoveAt(i);

@@ -445,7 +445,7 @@ public class MapClipsManager : MonoBehaviour
 			{
 				group_stars.gameObject.SetActive(true);
 			}
-			else if (isChange)
+			else
 			{
 				group_stars.gameObject.SetActive(false);
 			}

@@ -294,7 +294,7 @@ public class SkillManManager : MonoBehaviour
     {
         Text_CollectCount.text = m_CollectCountHave + "/" + m_CollectCountNeed;
 
-        m_FinalFills = (_MaxFillAmount - _MinFillAmount) * m_CollectCountHave / m_CollectCountNeed + _MinFillAmount; ;
+        m_FinalFills = (_MaxFillAmount - _MinFillAmount) * m_CollectCountHave / m_CollectCountNeed + _MinFillAmount;
 
         if (m_FinalFills > _MaxFillAmount)
         {
