@@ -126,9 +126,9 @@ public class PopupPackInMap : MonoBehaviour
         _treasureList[index].SetActive(true);
         _treasureList[index].GetComponent<CanvasGroup>().DOFade(0, 0.5f).From();
 
-        Image Image = _treasureList[index].transform.FindChild("Image").GetComponent<Image>();
-        Image.sprite = m_tools[itemType];
-        Image.SetNativeSize();
+        Image image = _treasureList[index].transform.FindChild("Image").GetComponent<Image>();
+        image.sprite = m_tools[itemType];
+        image.SetNativeSize();
         switch (itemType)
         {
             case 0:
